@@ -1,0 +1,34 @@
+/*
+ * When the StartDelay coroutine is run, it sets the static DoOnce flag at once and activates obj
+ * after StartLoadDelay seconds.
+ */
+using UnityEngine;
+using System.Collections;
+
+public class DelayScriptOnFirstGameLoad : MonoBehaviour {
+
+	public GameObject obj;
+	
+	public float StartLoadDelay = 2.0f;
+	public static bool DoOnce = false;
+	
+	public void Start () {
+		
+	}
+	
+	public IEnumerator StartDelay ()
+	{
+		DoOnce = true;
+		if (StartLoadDelay != 0)
+		{
+			float t = 0.0f;
+			while (t < 1.0f)
+			{
+				t += Time.deltaTime / StartLoadDelay;
+				yield return 0;
+			}
+		}
+		
+		obj.SetActive(true);
+	}
+}

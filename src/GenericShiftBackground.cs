@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class GenericShiftBackground : MonoBehaviour {
+
+	public float ShiftDuration;
+	public Vector3 initialPosition;
+	public Vector3 middlePosition;
+	public Vector3 endPosition;
+
+	//Shift Background to initial point
+	public void ShiftBackgroundInitial()
+	{
+		TweenPosition tween =  TweenPosition.Begin (gameObject, ShiftDuration, initialPosition);
+	}
+	//Shift Background to middle point
+	public void ShiftBackgroundMiddle()
+	{
+		TweenPosition tween =  TweenPosition.Begin (gameObject, ShiftDuration, middlePosition);
+	}
+	//Shift Background to end position
+	public void ShiftBackgroundEnd()
+	{
+		TweenPosition tween =  TweenPosition.Begin (gameObject, ShiftDuration, endPosition);
+	}
+}

@@ -1,0 +1,36 @@
+/*
+ * Fills one table row with a rank, a name, a score and an optional background; SetSelected and
+ * DeSelecte switch the text between yellow and white.
+ */
+using UnityEngine;
+
+public class LeaderboardItem : MonoBehaviour {
+
+    public UILabel Rank;
+    public UILabel GamerTag;
+    public UILabel Score;
+    public UISprite bg;
+
+    public void SetValues(int r, string name, int score, bool showingBG)
+    {
+        // The "#,##0" format shows 12345 as 12,345, using the current culture's separator.
+        Rank.text = r.ToString("#,##0");
+        GamerTag.text = name;
+        Score.text = score.ToString("#,##0");
+        bg.enabled = showingBG;
+    }
+
+    public void SetSelected()
+    {
+        Rank.color = Color.yellow;
+        GamerTag.color = Color.yellow;
+        Score.color = Color.yellow;
+    }
+
+    public void DeSelecte()
+    {
+        Rank.color = Color.white;
+        GamerTag.color = Color.white;
+        Score.color = Color.white;
+    }
+}

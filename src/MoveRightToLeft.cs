@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class MoveRightToLeft : MonoBehaviour {
+
+		public float Fallspeed = 10f;
+		public float StartY = 15f;
+		public float EndY = -15f;
+
+	void Update () 
+		{
+
+			transform.localPosition = transform.localPosition - new Vector3(0,(Time.deltaTime * (Fallspeed)));
+
+			if(transform.localPosition.y < EndY)
+			{
+				transform.localPosition = new Vector3(Random.Range(-12.5f,12.5f), StartY + Random.Range(0f,5f),Random.Range(15f,5f));
+			}
+				
+	}
+}
