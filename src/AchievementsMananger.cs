@@ -114,7 +114,7 @@ public class AchievementsMananger : MonoBehaviour
         {
             if (DateTime.Today.Day == 19)
             {
-                if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_1)
+                if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
                 {
                     AchievementsMananger.CompletedAchievement(3);
                 }
@@ -139,7 +139,7 @@ public class AchievementsMananger : MonoBehaviour
         string[] currentAchivementList = new string[] { "" };
 
 
-        if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_1)
+        if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
         {
             currentAchivementList = DragonsLairAchievementList;
         }

@@ -329,7 +329,7 @@ public class GeneralPlayVideoClip : MonoBehaviour
 
 				//Arcade
 				Application.LoadLevel(GameManager.instance.GameOverScene);
-				if(Define.CurrentGame == Define.CurrentGameType.BUMBLING_MAYHEM)//just to make sure
+				if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)//just to make sure
 				{
 					//Achievement for losing all lives playing the Arcade
 					if(Define.bumblingIntact)
@@ -363,10 +363,10 @@ public class GeneralPlayVideoClip : MonoBehaviour
 					}
 					else
 					{
-						if (Define.CurrentGame == Define.CurrentGameType.BUMBLING_MAYHEM)
+						if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
 						{
 							// Plays next scene either attached to the arcade or by file
-							GameManager.CurrentSceneName = (GameManager.CurrentGameMode == GameManager.GameMode.ARCADE && VideoImporter.DoingXMLSceneList) ? NextScene : GameManager.GetNextArcadeScene();
+							GameManager.CurrentSceneName = (GameManager.CurrentGameMode == GameManager.GameMode.Arcade && VideoImporter.DoingXMLSceneList) ? NextScene : GameManager.GetNextArcadeScene();
 
 							VideoImporter.CreateNextScene(GameManager.CurrentSceneName, false, false);
 							GameManager.SaveGame();

@@ -34,7 +34,7 @@ public class GenericShowHideObject : MonoBehaviour {
 		{
 			string lastScene = UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(lastBuildIndex).name;
 
-			if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_1)
+			if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
 			{
 				if(lastScene != "Scene_2_1_DragonsLair_GamePlay" && lastScene != "Scene_2_2_DragonsLair_GameOver")
 				{
@@ -75,7 +75,7 @@ public class GenericShowHideObject : MonoBehaviour {
 				backref.OpenContinueShield();
 				Show = new GameObject[]{backref.ContinueShield};
 			}
-			else if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_1 && PlayerPrefs.GetString("CurrentScene") != "1" && PlayerPrefs.GetString("CurrentScene") != string.Empty)
+			else if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR && PlayerPrefs.GetString("CurrentScene") != "1" && PlayerPrefs.GetString("CurrentScene") != string.Empty)
 			{
 				int retryCount = 0;
 				MainMenuBackgroundController backref = null;

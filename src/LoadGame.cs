@@ -46,7 +46,7 @@ public class LoadGame : MonoBehaviour {
 		
 		if(type == LoadBtnType.PlayGame)
 		{
-			if(Define.CurrentGame == Define.CurrentGameType.BASE_GAME)
+			if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
 			{
 				// The flag is written true just below, so only the first PlayGame press reaches
 				// TutoiralScene.
@@ -92,7 +92,7 @@ public class LoadGame : MonoBehaviour {
 					}
 				}
 				
-				if(Define.CurrentGame == Define.CurrentGameType.BASE_GAME)
+				if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
 				{
 					if(!Define.Continuing)
 					{

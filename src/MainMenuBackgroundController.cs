@@ -5,11 +5,10 @@
  * sets the flag that lets it through, and nothing here clears that flag.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 public class MainMenuBackgroundController : MonoBehaviour
 {
-    public MainMenuBackgroundManager.ThornState state = MainMenuBackgroundManager.ThornState.Left;
+    public MainMenuBackgroundManager.ThornState state = MainMenuBackgroundManager.ThornState.ShowLeft;
     public bool DoOnStart = false;
     public GenericShiftBackground[] BackgroundObjects;
     public GameObject TitleScreen;
@@ -31,7 +30,7 @@ public class MainMenuBackgroundController : MonoBehaviour
     {
         // Only the first matching state runs, so each enable makes at most one wall call, and any
         // other state value makes none.
-        if (state == MainMenuBackgroundManager.ThornState.Left)
+        if (state == MainMenuBackgroundManager.ThornState.ShowLeft)
             MainMenuBackgroundManager.ShowLeftWall();
         else if (state == MainMenuBackgroundManager.ThornState.HideLeft)
             MainMenuBackgroundManager.HideLeftWall();

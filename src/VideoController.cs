@@ -83,7 +83,7 @@ public class VideoController : MonoBehaviour
         {
             if (clipData.actions[currentActionIndex].difficulty != Define.ActionDifficulty.ALL &&
                 !((clipData.actions[currentActionIndex].difficulty == Define.ActionDifficulty.EASY &&
-                GameManager.CurrentDiffculty == GameManager.Diffculty.Normal) ||
+                GameManager.CurrentDiffculty == GameManager.Diffculty.Easy) ||
                 (clipData.actions[currentActionIndex].difficulty == Define.ActionDifficulty.HARD &&
                 GameManager.CurrentDiffculty == GameManager.Diffculty.Hard)))
             {
@@ -799,7 +799,7 @@ public class VideoController : MonoBehaviour
         {
             if (clipData.actions[nextActionIndex].difficulty != Define.ActionDifficulty.ALL)
             {
-                if (GameManager.CurrentDiffculty == GameManager.Diffculty.Normal &&
+                if (GameManager.CurrentDiffculty == GameManager.Diffculty.Easy &&
                     clipData.actions[nextActionIndex].difficulty == Define.ActionDifficulty.EASY)
                 {
                     validNewIndex = true;

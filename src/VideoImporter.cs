@@ -156,7 +156,7 @@ public class VideoImporter : MonoBehaviour
 
 		if (Define.Continuing) {
 			if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR) {
-				GameManager.CurrentGameMode = PlayerPrefs.GetInt ("CurrentMode") == 0 ? GameManager.GameMode.Story : GameManager.GameMode.Arcade;
+				GameManager.CurrentGameMode = PlayerPrefs.GetInt ("CurrentMode") == 0 ? GameManager.GameMode.Home : GameManager.GameMode.Arcade;
 				GameManager.CurrentDiffculty = PlayerPrefs.GetString ("CurrentDifficulty") == "Easy" ? GameManager.Diffculty.Easy : GameManager.Diffculty.Hard;
 
 				for (int i = 0; i < 13; i++) {
@@ -197,7 +197,7 @@ public class VideoImporter : MonoBehaviour
 						GameManager.FlippedScenes.Add(strFlipped[j], j < flipped.Length ? flipped [j] : false);
 
 
-				GameManager.CurrentGameMode = PlayerPrefs.GetInt ("DL2_CurrentMode") == 0 ? GameManager.GameMode.Story : GameManager.GameMode.Arcade;
+				GameManager.CurrentGameMode = PlayerPrefs.GetInt ("DL2_CurrentMode") == 0 ? GameManager.GameMode.Home : GameManager.GameMode.Arcade;
 			}
 			else if(Define.CurrentGame == Define.CurrentGameType.SPACE_ACE){
 				GameManager.CurrentDiffculty = (GameManager.Diffculty)System.Enum.Parse(typeof(GameManager.Diffculty),PlayerPrefs.GetString("SA_CurrentDifficulty"));
@@ -213,7 +213,7 @@ public class VideoImporter : MonoBehaviour
 			{
 				if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR) 
 				{
-					if (GameManager.CurrentGameMode == GameManager.GameMode.Story) 
+					if (GameManager.CurrentGameMode == GameManager.GameMode.Home) 
 					{
 						GameManager.ReplaySceneWhenFailed = true;
 
@@ -589,7 +589,7 @@ public class VideoImporter : MonoBehaviour
 		{
 			GUI_Debugger.PrintScreenNoExtraData ("Player Beat the Game");
 
-			if (GameManager.CurrentGameMode == GameManager.GameMode.Story) 
+			if (GameManager.CurrentGameMode == GameManager.GameMode.Home) 
 			{
 				// Unlock the 'Choose Your M(diffculty) Path' Achievement
 				AchievementsMananger.CompletedAchievement(3);
