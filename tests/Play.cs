@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+
+/// <summary>A host started in-process on a scene, with fresh engine and game state (as a new run).</summary>
+public sealed class Play : IDisposable
+{
+	readonly StringWriter output = new StringWriter();
+	public readonly Host Host;
+
+	public Play(int game, string scene, Action<Settings> configure = null)
+	{
+		foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(Engine).Assembly })
+			foreach (Type t in a.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+				if (t.TypeInitializer != null) Rerun(t.TypeInitializer);
+			}
+		var settings = new Settings { Game = game, Scene = scene, PrefsFile = null, Seed = 7 };
+		configure?.Invoke(settings);
+		Host = new Host(output);
+		Host.Start(settings);
+	}
+
+	/// <summary>Runs a static constructor again, so the type's statics start as in a new process.</summary>
+	static void Rerun(ConstructorInfo typeInitializer)
+	{
+		var method = new DynamicMethod("rerun", null, Type.EmptyTypes, typeInitializer.Module, true);
+		ILGenerator il = method.GetILGenerator();
+		il.Emit(OpCodes.Call, typeInitializer);
+		il.Emit(OpCodes.Ret);
+		method.Invoke(null, null);
+	}
+
+	public string Output { get { return output.ToString(); } }
+
+	public Play Run(params string[] lines)
+	{
+		foreach (string line in lines) Host.Run(line);
+		return this;
+	}
+
+	public GameObject Object(string name) { return Host.Find(name.Split(' '), 0, out _); }
+	public T Get<T>(string name) { return Object(name).GetComponent<T>(); }
+
+	public void Dispose() { Application.Quit(); }
+}
