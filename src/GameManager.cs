@@ -107,8 +107,9 @@ public class GameManager : MonoBehaviour {
 		CloseScreenBinding = CloseScreenBinding_Editor;
 
 		instance = this;
-		currentLives = Define.Continuing && PlayerPrefs.GetInt("DL2_CurrentLives") > 0 ? PlayerPrefs.GetInt("DL2_CurrentLives") : startingLives;
-		currentScore = 0;
+		string saveKey = Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR ? "" : Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_2 ? "DL2_" : "SA_";
+		currentLives = Define.Continuing && PlayerPrefs.GetInt(saveKey + "CurrentLives") > 0 ? PlayerPrefs.GetInt(saveKey + "CurrentLives") : startingLives;
+		currentScore = Define.Continuing ? PlayerPrefs.GetInt(saveKey + "CurrentScore") : 0;
 		SetUpForSceneType();
 		SetScore(currentScore);
 		SetLives(currentLives);
@@ -424,7 +425,7 @@ public class GameManager : MonoBehaviour {
 				return LastUsedScene;
 			} else {
 				int randomChosen = Random.Range(0, SceneChoices[CurrentRound].Count); 					// which of the 3 is it sti
-				int roundPass = 2; 																		// I - 0, II - 1, III - 2
+				int roundPass = SceneChoices[CurrentRound][randomChosen];								// I - 0, II - 1, III - 2
 				string sceneReturn = CurrentSceneList[CurrentRound][roundPass];
 				
 				SceneChoices[CurrentRound].RemoveAt(randomChosen);

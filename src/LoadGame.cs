@@ -91,6 +91,7 @@ public class LoadGame : MonoBehaviour {
 						Define.missedTreasuresCount = PlayerPrefs.GetInt("missedTreasuresCount");
 					}
 				}
+			}
 				
 				if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
 				{
@@ -128,8 +129,6 @@ public class LoadGame : MonoBehaviour {
 					}
 				}
 				
-			}
-			
 		}
 		else
 		{	

@@ -1,6 +1,7 @@
 /*
  * Stand-in for the preferences helper: bools and int, bool and string arrays kept in PlayerPrefs
- * under the given key. Strings are stored with their lengths, so any content survives.
+ * under the given key. Strings are stored with their lengths, so any content survives; a null
+ * array is kept as an empty one.
  */
 using System.Linq;
 using System.Text;
@@ -11,7 +12,7 @@ public static class PlayerPrefsX
 	public static void SetBool(string name, bool value) { PlayerPrefs.SetInt(name, value ? 1 : 0); }
 	public static bool GetBool(string name) { return PlayerPrefs.GetInt(name) == 1; }
 
-	public static void SetIntArray(string key, int[] intArray) { PlayerPrefs.SetString(key, string.Join(",", intArray)); }
+	public static void SetIntArray(string key, int[] intArray) { PlayerPrefs.SetString(key, string.Join(",", intArray ?? new int[0])); }
 	public static int[] GetIntArray(string key)
 	{
 		string s = PlayerPrefs.GetString(key);
@@ -24,7 +25,7 @@ public static class PlayerPrefsX
 	public static void SetStringArray(string key, string[] stringArray)
 	{
 		var sb = new StringBuilder();
-		foreach (string s in stringArray) sb.Append((s ?? string.Empty).Length).Append(':').Append(s);
+		foreach (string s in stringArray ?? new string[0]) sb.Append((s ?? string.Empty).Length).Append(':').Append(s);
 		PlayerPrefs.SetString(key, sb.ToString());
 	}
 	public static string[] GetStringArray(string key)
