@@ -1,6 +1,6 @@
 /*
- * When the StartDelay coroutine is run, it sets the static DoOnce flag at once and activates obj
- * after StartLoadDelay seconds.
+ * On the first load Start runs StartDelay, which sets the static DoOnce flag at once and activates
+ * obj after StartLoadDelay seconds; on later loads Start activates obj at once.
  */
 using UnityEngine;
 using System.Collections;
@@ -13,7 +13,8 @@ public class DelayScriptOnFirstGameLoad : MonoBehaviour {
 	public static bool DoOnce = false;
 	
 	public void Start () {
-		
+		if (!DoOnce) StartCoroutine(StartDelay());
+		else obj.SetActive(true);
 	}
 	
 	public IEnumerator StartDelay ()

@@ -83,7 +83,7 @@ public class MainMenuBackgroundController : MonoBehaviour
                     {
                         shift.gameObject.SetActive(true);
                     }
-                    shift.ShiftBackgroundEnd();
+                    shift.ShiftBackgroundMiddle();
                 }
                 backgroundPosition = 1;
                 break;

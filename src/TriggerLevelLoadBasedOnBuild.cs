@@ -16,7 +16,7 @@ public class TriggerLevelLoadBasedOnBuild : MonoBehaviour {
 	
 	public IEnumerator LoadLevel ()
 	{
-		string newLevel = levelName[2];
+		string newLevel = levelName[(int)Define.CurrentGame];
 		
 		TriggerLevelLoad.LoadingScene = true;
 		
