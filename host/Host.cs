@@ -210,6 +210,7 @@ public class Host
 				case MediaPlayerCtrl m: parts.Add("clip " + m.m_strFileName + " " + m.GetCurrentState() + " " + F(m.Position) + "s"); break;
 			}
 		}
+		if (go.transform.localPosition != Vector3.zero) parts.Add("at " + go.transform.localPosition);
 		output.WriteLine(new string(' ', depth * 2) + go.name + (parts.Count > 0 ? ": " + string.Join(", ", parts) : ""));
 		for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
 	}

@@ -33,6 +33,11 @@ public static partial class Scenes
 	{
 		prefabs.Clear();
 		prefabs["VideoScene"] = MakePrefab("VideoScenePrefab", VideoScene);
+		mixer = new UnityEngine.Audio.AudioMixer { name = "MasterMixer" };
+		Resources.Register("Prefabs/BatsPrefab", MakePrefab("BatsPrefab", go => go.AddComponent<UISprite>().spriteName = "Bats"));
+		Resources.Register("Prefabs/ScorePrefab", MakePrefab("ScorePrefab", ScoreRow));
+		Resources.Register("Prefabs/AchievementPrefab", MakePrefab("AchievementPrefab", AchievementRow));
+		Resources.Register("Prefabs/HighScorePrompt", MakePrefab("HighScorePrompt", Prompt));
 	}
 
 	public static void Build(string name)
@@ -40,6 +45,10 @@ public static partial class Scenes
 		int game = Array.FindIndex(Prefix, p => name.StartsWith(p));
 		Go("Debugger").AddComponent<GUI_Debugger>();
 		if (game >= 0 && name == GamePlay(game)) BuildGamePlay(game);
+		else if (game >= 0 && name == MainMenu(game)) BuildMainMenu(game);
+		else if (name == Splash) BuildSplash();
+		else if (name == "Scene_1_Redirect") Go("Redirect").AddComponent<Redirect>();
+		else if (name == "EmptyScene") Go("Loader").AddComponent<LoadSceneOnStart>();
 		else Go("StandIn").AddComponent<UILabel>().text = "stand-in for " + name;
 	}
 
