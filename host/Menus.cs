@@ -202,8 +202,9 @@ public static partial class Scenes
 		Button(Go("WatchGame", extras), Loader(extras, "WatchGameLoader", WatchGame(game)), "StartLoadLevel");
 		GameObject credits = Panel("Credits", strip, false);
 		credits.AddComponent<CreditsManager>().credits = Label("CreditsText", credits);
-		Go("ScrollView", credits).AddComponent<UIScrollView>().scrollWheelFactor = 0.5f;
-		Go("ScrollBar", credits).AddComponent<UIScrollBar>();
+		UIScrollView view = Go("ScrollView", credits).AddComponent<UIScrollView>();
+		view.scrollWheelFactor = 0.5f;
+		view.verticalScrollBar = Go("ScrollBar", credits).AddComponent<UIScrollBar>();
 		ShowHide(Go("Credits", extras), credits, extras);
 		ShowHide(Go("Back", credits), extras, credits);
 		GameObject board = Panel("Leaderboard", strip, false);

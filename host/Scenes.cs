@@ -188,6 +188,32 @@ public static partial class Scenes
 		gm.PickupText_Editor.AddComponent<UILabel>();
 		gm.PickupText_Editor.AddComponent<I2.Loc.Localize>().SetTerm("DL2_MISSED_ITEMS");
 
+		// Touch and cabinet controls: on-screen buttons with icons, a joystick, cabinet feedback lights.
+		GameObject controls = Go("Controls", cam);
+		AdjustPositonBaseOnSwipeEnabled layout = controls.AddComponent<AdjustPositonBaseOnSwipeEnabled>();
+		layout.BtnPosition = new Vector3(0, -420, 0);
+		layout.SwipePosition = new Vector3(0, -300, 0);
+		string[] moves = { "Up", "Down", "Left", "Right", "Attack" };
+		controls.AddComponent<DisableBtnIcons>().Icons = moves.Select(move =>
+		{
+			UISprite button = Sprite(move + "Button", controls, "Btn_" + move);
+			Button(button.gameObject, gm, "On" + move);
+			return Sprite("Icon", button.gameObject, "Icon_" + move);
+		}).ToArray();
+		NGUIJoyStick stick = Go("Joystick", controls).AddComponent<NGUIJoyStick>();
+		stick.target = Sprite("Knob", stick.gameObject, "Joystick_Knob").transform;
+		stick.On_Holding_Up.Add(new EventDelegate(gm, "OnUp"));
+		stick.On_Holding_Down.Add(new EventDelegate(gm, "OnDown"));
+		stick.On_Holding_Left.Add(new EventDelegate(gm, "OnLeft"));
+		stick.On_Holding_Right.Add(new EventDelegate(gm, "OnRight"));
+		for (int i = 0; i < moves.Length; i++)
+		{
+			CabinetOverlayFeedback light = Go("Cabinet" + moves[i], gm.CabinetOverlay).AddComponent<CabinetOverlayFeedback>();
+			light.type = (Define.ActionKeyType)i;
+			light.sprite = light.gameObject.AddComponent<UISprite>();
+			light.sprite.spriteName = "Cabinet_" + moves[i];
+		}
+
 		gm.GoodMoveBeep = Audio("GoodMoveBeep", root, 0.25f);
 		gm.BadMoveBeep = Audio("BadMoveBeep", root, 0.25f);
 	}

@@ -138,7 +138,14 @@ public class UIInput : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
 	public float scrollWheelFactor = 0.25f;
-	public void ResetPosition() { transform.localPosition = Vector3.zero; }
+	public UIScrollBar verticalScrollBar;
+
+	/// <summary>Back to the start: the content at its origin and the scroll bar at 0.</summary>
+	public void ResetPosition()
+	{
+		transform.localPosition = Vector3.zero;
+		if (verticalScrollBar != null) verticalScrollBar.value = 0f;
+	}
 }
 
 public class UIScrollBar : MonoBehaviour
