@@ -33,6 +33,8 @@ public static partial class Scenes
 	{
 		prefabs.Clear();
 		prefabs["VideoScene"] = MakePrefab("VideoScenePrefab", VideoScene);
+		prefabs["VideoClip"] = MakePrefab("VideoClipPrefab", VideoClip);
+		Resources.Register("Prefabs/VideoClipPrefab", prefabs["VideoClip"]);
 		mixer = new UnityEngine.Audio.AudioMixer { name = "MasterMixer" };
 		Resources.Register("Prefabs/BatsPrefab", MakePrefab("BatsPrefab", go => go.AddComponent<UISprite>().spriteName = "Bats"));
 		Resources.Register("Prefabs/ScorePrefab", MakePrefab("ScorePrefab", ScoreRow));
@@ -46,6 +48,7 @@ public static partial class Scenes
 		Go("Debugger").AddComponent<GUI_Debugger>();
 		if (game >= 0 && name == GamePlay(game)) BuildGamePlay(game);
 		else if (game >= 0 && name == MainMenu(game)) BuildMainMenu(game);
+		else if (game >= 0 && name == GameOver(game)) BuildGameOver(game);
 		else if (name == Splash) BuildSplash();
 		else if (name == "Scene_1_Redirect") Go("Redirect").AddComponent<Redirect>();
 		else if (name == "EmptyScene") Go("Loader").AddComponent<LoadSceneOnStart>();
@@ -117,6 +120,12 @@ public static partial class Scenes
 		panel.AddComponent<MediaPlayerCtrl>();
 		panel.AddComponent<Renderer>();
 		return panel;
+	}
+
+	/// <summary>The plain clip: a video that plays, with nothing to press.</summary>
+	static void VideoClip(GameObject go)
+	{
+		go.AddComponent<GeneralPlayVideoClip>().videoPanelMobile = VideoPanel(go);
 	}
 
 	static void VideoScene(GameObject go)
@@ -216,5 +225,25 @@ public static partial class Scenes
 
 		gm.GoodMoveBeep = Audio("GoodMoveBeep", root, 0.25f);
 		gm.BadMoveBeep = Audio("BadMoveBeep", root, 0.25f);
+	}
+
+	// ------------------------------------------------------------------ game over
+	static void BuildGameOver(int game)
+	{
+		GameObject root = Go("UI_Root");
+		GameObject cam = Go("UI_Camera", root);
+		cam.AddComponent<Camera>();
+		GameOverManager over = Go("GameOver", root).AddComponent<GameOverManager>();
+		over.GameOverPrefab = prefabs["VideoClip"];
+		over.clipParent = Go("Clips", cam).transform;
+		over._event = new EventDelegate(over, "TriggerGameOverVideo");
+		over.CabinetOverlay = Go("CabinetOverlay", cam, false);
+		over.gamePlayScene = over.mainMenuScene = "Scene_1_Redirect";
+		over.ButtonsUI = Go("Buttons", cam);
+		GameObject resume = Panel("Continue", over.ButtonsUI, false);
+		GameObject quit = Panel("Quit", over.ButtonsUI, false);
+		Button(resume, over, "ContinuePlaying");
+		Button(quit, over, "QuitToMainMenu");
+		over.Btns = new[] { resume, quit };
 	}
 }

@@ -136,21 +136,7 @@ public class AchievementsMananger : MonoBehaviour
         }
 
         Vector3 currentPos = new Vector3(0, 150, 0);
-        string[] currentAchivementList = new string[] { "" };
-
-
-        if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
-        {
-            currentAchivementList = DragonsLairAchievementList;
-        }
-        else if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_2)
-        {
-            currentAchivementList = DragonsLair2AchievementList;
-        }
-        else if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE)
-        {
-            currentAchivementList = SpaceAceAchievementList;
-        }
+        string[] currentAchivementList = CurrentAchievementList();
 
         for (int i = 0; i < currentAchivementList.Length; i++)
         {
@@ -173,10 +159,30 @@ public class AchievementsMananger : MonoBehaviour
         }
     }
 
+    private static string[] CurrentAchievementList()
+    {
+        if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
+        {
+            return DragonsLairAchievementList;
+        }
+        else if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_2)
+        {
+            return DragonsLair2AchievementList;
+        }
+        return SpaceAceAchievementList;
+    }
+
+    // Earned achievements are kept in PlayerPrefs per game: "1" earned, "0" not yet, "" no such index
+    private static string AchievementKey(int index)
+    {
+        return Define.CurrentGame.ToString() + "_" + CurrentAchievementList()[index];
+    }
+
     private static string HasCompletedAchievement(int index)
     {
-        // Achievement turned off
-        return "";
+        if (index < 0 || index >= CurrentAchievementList().Length)
+            return "";
+        return PlayerPrefsX.GetBool(AchievementKey(index)) ? "1" : "0";
     }
 
     public static void CompletedAchievement(int index)
@@ -186,5 +192,6 @@ public class AchievementsMananger : MonoBehaviour
         {
             return;
         }
+        PlayerPrefsX.SetBool(AchievementKey(index), true);
     }
 }

@@ -171,11 +171,11 @@ public class HighScoreManager : MonoBehaviour {
 
     public void OnLevelWasLoaded(int level)
     {
+        // Start, which runs next, fills the table; a second refresh here would add every row twice.
         if (ShowHighScoreUIOnSceneLoad)
         {
             TitleScreen.SetActive(false);
             HighScoreUI.SetActive(true);
-            TriggerRefreshHighScore();
         }
     }
 

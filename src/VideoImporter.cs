@@ -608,6 +608,14 @@ public class VideoImporter : MonoBehaviour
 				if(!GameManager.ShowingMoveGuide)
 					AchievementsMananger.CompletedAchievement(6);
 			}
+
+			// Flawless, infantilized and go-go-ace: their flags survived the whole game
+			if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR && Define.flawlessIntact)
+				AchievementsMananger.CompletedAchievement(5);
+			if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE && Define.infantalizedIntact)
+				AchievementsMananger.CompletedAchievement(5);
+			if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE && Define.goGoAceIntact)
+				AchievementsMananger.CompletedAchievement(6);
 				
 
 			if (Define.CurrentGame != Define.CurrentGameType.DRAGONS_LAIR_2 && HighScoreManager.DidPlayerSetNewHighScore (GameManager.currentScore)) 

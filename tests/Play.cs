@@ -47,5 +47,19 @@ public sealed class Play : IDisposable
 	public GameObject Object(string name) { return Host.Find(name.Split(' '), 0, out _); }
 	public T Get<T>(string name) { return Object(name).GetComponent<T>(); }
 
+	/// <summary>The component of each child of the named object, in order.</summary>
+	public T[] Rows<T>(string parent)
+	{
+		Transform t = Object(parent).transform;
+		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetComponent<T>()).ToArray();
+	}
+
+	/// <summary>Runs frames until the condition holds (at most that many seconds).</summary>
+	public void Until(Func<bool> condition, float seconds)
+	{
+		for (int frame = 0; frame < seconds * 30 && !condition(); frame++) Engine.Step();
+		if (!condition()) throw new TimeoutException("not reached in " + seconds + " s");
+	}
+
 	public void Dispose() { Application.Quit(); }
 }
