@@ -159,8 +159,11 @@ public static partial class Scenes
 			play.transform.localPosition = new Vector3(1920, 0, 0);
 		}
 		else ShowHide(playButton, play, main);
-		GameObject newGame = Go("NewGame", play);
-		Button(newGame, controller, "ResetContinuing").onClick.Add(new EventDelegate(LoadGameButton(newGame, game, LoadGame.LoadBtnType.PlayGame), "StartLoadLevel"));
+		// Game 1 chooses new or continued on the shield before the shift; the others choose here.
+		GameObject newGame = Go(game == 1 ? "StartGame" : "NewGame", play);
+		LoadGame toPlay = LoadGameButton(newGame, game, LoadGame.LoadBtnType.PlayGame);
+		if (game == 1) Button(newGame, toPlay, "StartLoadLevel");
+		else Button(newGame, controller, "ResetContinuing").onClick.Add(new EventDelegate(toPlay, "StartLoadLevel"));
 		if (game == 0)
 		{
 			// A TutorialManager-type button leaves for its MenuScene when no Play routed to the tutorial.

@@ -378,6 +378,7 @@ public class GeneralPlayVideoClip : MonoBehaviour
 						}
 						else if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE)
 						{
+							VideoImporter.CreateNextScene(NextScene, false, false);
 						}
 					}
 

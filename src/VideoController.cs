@@ -952,6 +952,12 @@ public class VideoController : MonoBehaviour
                 GameManager.CurrentSceneName = nextScene;
                 GameManager.SaveGame();
             }
+            else if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE)
+            {
+                GameManager.CurrentSceneName = clipData.actions[currentActionIndex].GoToSceneOnComplete;
+                VideoImporter.CreateNextScene(GameManager.CurrentSceneName, false, false);
+                GameManager.SaveGame();
+            }
 
             #endregion
 

@@ -329,6 +329,10 @@ public class VideoImporter : MonoBehaviour
 				temp_action.GameOverClip = action.SelectSingleNode ("GameOverClip").InnerText;
 				temp_action.difficulty = (Define.ActionDifficulty)System.Enum.Parse(typeof(Define.ActionDifficulty), action.SelectSingleNode ("difficulty").InnerText);
 
+				if(Define.CurrentGame == Define.CurrentGameType.SPACE_ACE){
+					temp_action.ignoreOnReverse = action.SelectSingleNode("ignoreOnReverse").InnerText == "True";
+				}
+
 				temp_action.displayMoves = new List<Define.ActionKeyType> ();
 				foreach (XmlNode node in action.SelectNodes("displayMoves"))
 				{

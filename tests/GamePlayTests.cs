@@ -7,25 +7,6 @@ using Xunit;
 /// <summary>Game 0's play (J1, J2, J5, J6) and the rules it rests on.</summary>
 public class GamePlayTests
 {
-	/// <summary>Runs frames and lists each scene clip that starts, in order.</summary>
-	static List<string> Scenes(float seconds, Action<string> onScene = null)
-	{
-		var names = new List<string>();
-		VideoController last = null;
-		for (int frame = 0; frame < seconds * 30 && !Engine.QuitRequested; frame++)
-		{
-			Engine.Step();
-			VideoController now = GameManager.ActiveVideoController;
-			if (now != null && !ReferenceEquals(now, last))
-			{
-				last = now;
-				names.Add(now.clipData.name);
-				onScene?.Invoke(now.clipData.name);
-			}
-		}
-		return names;
-	}
-
 	[Fact]
 	public void J1_RightKeyScoresAndWrongKeyCostsALifeAndPlayGoesOn()
 	{
@@ -54,7 +35,7 @@ public class GamePlayTests
 		string[][] rows = ArcadeScenes.DragonsLair_ArcadeSceneList;
 		play.Run("key F2");
 		string failed = null;
-		List<string> names = Scenes(240, name =>
+		List<string> names = play.Scenes(240, name =>
 		{
 			if (failed != null || !rows[1].Contains(name)) return;
 			failed = name;
@@ -93,10 +74,10 @@ public class GamePlayTests
 		Assert.Equal(GameManager.GameMode.Home, GameManager.CurrentGameMode);
 		play.Run("wait 1.5", "key DownArrow");
 		Assert.Equal(1, GameManager.currentLives);
-		Assert.Equal(new[] { "S01Home - Opening" }, Scenes(4));
+		Assert.Equal(new[] { "S01Home - Opening" }, play.Scenes(4));
 
 		play.Run("key F2");
-		List<string> names = Scenes(4.5f);
+		List<string> names = play.Scenes(4.5f);
 		string checkpoint = names.Last();
 		Assert.Contains(checkpoint, ArcadeScenes.DragonsLair_HomeSceneList[0]);
 		Assert.Equal(checkpoint, GameManager.CheckPtScene);
@@ -104,7 +85,7 @@ public class GamePlayTests
 		play.Run("key F2", "wait 0.5", "key Escape", "click ExitGame", "wait 0.1");
 		Assert.Equal(global::Scenes.MainMenu(0), Application.loadedLevelName);
 		play.Run("wait 2.2", "click Play", "wait 2.2", "click NewGame");
-		Assert.Equal(checkpoint, Scenes(3).First());
+		Assert.Equal(checkpoint, play.Scenes(3).First());
 	}
 
 	[Fact]
@@ -119,7 +100,7 @@ public class GamePlayTests
 			{
 				NewGameFromMenu(first);
 				first.Run("wait 1.5", "key DownArrow", "key F2");
-				saved = Scenes(16).Last();
+				saved = first.Scenes(16).Last();
 				Define.flawlessIntact = false;
 				lives = GameManager.currentLives;
 				score = GameManager.currentScore;
@@ -132,7 +113,7 @@ public class GamePlayTests
 			Assert.True(play.Object("ContinueShield").activeInHierarchy);
 			play.Run("click Continue", "wait 2.5");
 			Assert.True(Define.Continuing);
-			Assert.Equal(saved, Scenes(1).First());
+			Assert.Equal(saved, play.Scenes(1).First());
 			Assert.Equal(lives, GameManager.currentLives);
 			Assert.Equal(score + 49, GameManager.currentScore);
 			Assert.False(Define.flawlessIntact);
@@ -169,7 +150,7 @@ public class GamePlayTests
 	public void DeathsWithLivesLeftRespawnAndTheLastOneLoadsTheGameOverScene()
 	{
 		using var play = new Play(0, global::Scenes.GamePlay(0), s => s.ClipLength = 1);
-		List<string> names = Scenes(12.5f);
+		List<string> names = play.Scenes(12.5f);
 		Assert.Equal(3, names.Count);
 		Assert.Equal(0, GameManager.currentLives);
 		Assert.Contains("[clip] " + VideoImporter.GetRespawnClipPath(names[1]), play.Output);

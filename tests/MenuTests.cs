@@ -86,7 +86,7 @@ public class MenuTests
 		play.Run("click Play", "wait 0.6");
 		Assert.Equal(new Vector3(-1920, 0, 0), play.Object("Panels").transform.localPosition);
 		Assert.True(play.Object("OptionsUI").activeSelf);
-		play.Run("click NewGame", "wait 0.5");
+		play.Run("click StartGame", "wait 0.5");
 		Assert.InRange(play.Get<UITexture>("FadeToBlack").alpha, 0.1f, 0.9f);
 		play.Run("wait 1.6");
 		Assert.Equal(Scenes.GamePlay(1), Application.loadedLevelName);

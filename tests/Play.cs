@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -52,6 +53,25 @@ public sealed class Play : IDisposable
 	{
 		Transform t = Object(parent).transform;
 		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetComponent<T>()).ToArray();
+	}
+
+	/// <summary>Runs frames and lists each scene clip that starts, in order; onScene runs as each starts.</summary>
+	public List<string> Scenes(float seconds, Action<string> onScene = null)
+	{
+		var names = new List<string>();
+		VideoController last = null;
+		for (int frame = 0; frame < seconds * 30 && !Engine.QuitRequested; frame++)
+		{
+			Engine.Step();
+			VideoController now = GameManager.ActiveVideoController;
+			if (now != null && !ReferenceEquals(now, last))
+			{
+				last = now;
+				names.Add(now.clipData.name);
+				onScene?.Invoke(now.clipData.name);
+			}
+		}
+		return names;
 	}
 
 	/// <summary>Runs frames until the condition holds (at most that many seconds).</summary>
