@@ -40,6 +40,7 @@ public static partial class Scenes
 		Resources.Register("Prefabs/ScorePrefab", MakePrefab("ScorePrefab", ScoreRow));
 		Resources.Register("Prefabs/AchievementPrefab", MakePrefab("AchievementPrefab", AchievementRow));
 		Resources.Register("Prefabs/HighScorePrompt", MakePrefab("HighScorePrompt", Prompt));
+		prefabs["GalleryItem"] = MakePrefab("GalleryItem", GalleryItem);
 	}
 
 	public static void Build(string name)
@@ -49,6 +50,9 @@ public static partial class Scenes
 		if (game >= 0 && name == GamePlay(game)) BuildGamePlay(game);
 		else if (game >= 0 && name == MainMenu(game)) BuildMainMenu(game);
 		else if (game >= 0 && name == GameOver(game)) BuildGameOver(game);
+		else if (name == Tutorial) BuildTutorial();
+		else if (game >= 0 && name == WatchGame(game)) BuildWatchGame(game);
+		else if (game >= 0 && name == Gallery(game)) BuildGallery(game);
 		else if (name == Splash) BuildSplash();
 		else if (name == "Scene_1_Redirect") Go("Redirect").AddComponent<Redirect>();
 		else if (name == "EmptyScene") Go("Loader").AddComponent<LoadSceneOnStart>();

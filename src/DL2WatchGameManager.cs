@@ -235,8 +235,9 @@ public class DL2WatchGameManager : MonoBehaviour
     {
         try
         {
-            // With numScenes 8 in DRAGONS_LAIR_2, this turns false once scene 8 is shown.
-            return currentVideo < numScenes;
+            // Item names are scene numbers (1, 3, 4, 5 or 1, 2, 4, 6 for some games), so this turns
+            // false once the last item's scene is shown.
+            return currentVideo < int.Parse(watchGameGrid.GetChild(numScenes - 1).name);
         }
         catch (Exception)
         {
@@ -348,9 +349,11 @@ public class DL2WatchGameManager : MonoBehaviour
         PausePanel.SetActive(false);
 
         backgroundMusic.UnPause();
-        // Resets the cursor so a later PlayAll or StartVideo starts from a clean state.
+        // Resets the cursor and the play-all mode so a later PlayAll or StartVideo starts from a clean
+        // state.
         currentVideo = 1;
         currentDeath = 0;
+        playAll = false;
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 
