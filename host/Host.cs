@@ -157,9 +157,9 @@ public class Host
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length >= args.Length && x.GetParameters().Skip(args.Length).All(p => p.IsOptional));
 			if (m == null) continue;
-			object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+			object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
 			object result = m.Invoke(m.IsStatic ? null : c, values);
 			if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
 			return;

@@ -41,6 +41,7 @@ public static partial class Scenes
 		Resources.Register("Prefabs/AchievementPrefab", MakePrefab("AchievementPrefab", AchievementRow));
 		Resources.Register("Prefabs/HighScorePrompt", MakePrefab("HighScorePrompt", Prompt));
 		prefabs["GalleryItem"] = MakePrefab("GalleryItem", GalleryItem);
+		prefabs["ActionView"] = MakePrefab("ActionView", ActionView);
 	}
 
 	public static void Build(string name)
@@ -53,6 +54,7 @@ public static partial class Scenes
 		else if (name == Tutorial) BuildTutorial();
 		else if (game >= 0 && name == WatchGame(game)) BuildWatchGame(game);
 		else if (game >= 0 && name == Gallery(game)) BuildGallery(game);
+		else if (name == "Build_TimingListScene") BuildTimingList();
 		else if (name == Splash) BuildSplash();
 		else if (name == "Scene_1_Redirect") Go("Redirect").AddComponent<Redirect>();
 		else if (name == "EmptyScene") Go("Loader").AddComponent<LoadSceneOnStart>();

@@ -292,6 +292,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
              tempAction.GameOverClip = actionView.GameOverClip.text;
 
              tempAction.PickupClip = actionView.PickupClip.text;
+             tempAction.ignoreOnReverse = actionView.ignoreOnReverse;
              tempAction.pickupType = (Define.PickupType)Enum.Parse(typeof(Define.PickupType), actionView.pickupType.value.ToString());
 
              tempAction.difficulty = actionView.difficulty.value == "ALL" ? Define.ActionDifficulty.ALL : actionView.difficulty.value == "EASY" ? Define.ActionDifficulty.EASY : Define.ActionDifficulty.HARD;
@@ -423,6 +424,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
              tempAction.GameOverClip = actionView.GameOverClip.text;
 
              tempAction.PickupClip = actionView.PickupClip.text;
+             tempAction.ignoreOnReverse = actionView.ignoreOnReverse;
              tempAction.pickupType = (Define.PickupType)Enum.Parse(typeof(Define.PickupType), actionView.pickupType.value);
 
              tempAction.difficulty = actionView.difficulty.value == "ALL" ? Define.ActionDifficulty.ALL : actionView.difficulty.value == "EASY" ? Define.ActionDifficulty.EASY : Define.ActionDifficulty.HARD;
@@ -756,7 +758,12 @@ public class VideoQuestXMLMaker : MonoBehaviour
 
      public void GetClipDuration()
      {
+         if (debugVideoClip == null)
+             return;
 
+         string duration = debugVideoClip.GetClipDuration().ToString();
+         ClipDuration.text = duration;
+         ClipDuration.GetComponent<UIInput>().value = duration;
      }
      #endregion
 
@@ -961,6 +968,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
                  else if (CurrentSaveMode == Define.CurrentGameType.SPACE_ACE)
                  {
                      tempAction.GoToSceneOnMiss = actionNode.SelectSingleNode("GoToSceneOnMiss").InnerText;
+                     tempAction.ignoreOnReverse = actionNode.SelectSingleNode("ignoreOnReverse").InnerText == "True";
                      tempAction.altSceneKeys = new List<Define.ActionKeyType>();
                      foreach (XmlNode pickupNode in actionNode.SelectNodes("altscenekeys"))
                      {
@@ -1030,10 +1038,8 @@ public class VideoQuestXMLMaker : MonoBehaviour
          actionColors.Clear();
          CurrentActionFrame = 0;
 
-         for (int tempActions = ActionDataList.childCount - 1; tempActions >= 0; tempActions--)
-         {
-             Destroy(ActionDataList.GetChild(tempActions).gameObject);
-         }
+         // Taken off the list as they are destroyed, so the new views are its only children at once
+         NGUITools.DestroyChildren(ActionDataList);
 
          //action
          for (int tempActions = 0; tempActions < SceneList[index].actions.Count; tempActions++)
@@ -1155,7 +1161,8 @@ public class VideoQuestXMLMaker : MonoBehaviour
 
          for (int tempScene = 0; tempScene < SceneList.Count; tempScene++)
          {
-             clipData = SceneList[tempScene];
+             // A local, so that the field stays on the scene being edited
+             VideoImporter.SceneData clipData = SceneList[tempScene];
 
              data += "	<scene>" + " ===================================  " + clipData.name + " ===============================\n";
              data += "		<sceneName>" + clipData.name + "</sceneName>\n";
@@ -1183,6 +1190,8 @@ public class VideoQuestXMLMaker : MonoBehaviour
                      data += "			<GoToSceneOnPickup>" + clipData.actions[tempActions].GoToSceneOnPickup + "</GoToSceneOnPickup>\n";
                  else if (CurrentSaveMode == Define.CurrentGameType.SPACE_ACE)
                      data += "			<GoToSceneOnMiss>" + clipData.actions[tempActions].GoToSceneOnMiss + "</GoToSceneOnMiss>\n";
+                 if (CurrentSaveMode == Define.CurrentGameType.SPACE_ACE)
+                     data += "			<ignoreOnReverse>" + clipData.actions[tempActions].ignoreOnReverse.ToString() + "</ignoreOnReverse>\n";
                  data += "			<CheckPTScene>" + clipData.actions[tempActions].checkpt + "</CheckPTScene>\n";
                  data += "			<deathClip>" + clipData.actions[tempActions].deathClip + "</deathClip>\n";
                  data += "			<GameOverClip>" + clipData.actions[tempActions].GameOverClip + "</GameOverClip>\n";
@@ -1194,10 +1203,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
                  }
 
 
-                 if (CurrentSaveMode != Define.CurrentGameType.SPACE_ACE)
-                 {
-                     data += "			<difficulty>" + clipData.actions[tempActions].difficulty.ToString() + "</difficulty>\n";
-                 }
+                 data += "			<difficulty>" + clipData.actions[tempActions].difficulty.ToString() + "</difficulty>\n";
 
                   if (CurrentSaveMode == Define.CurrentGameType.DRAGONS_LAIR_2)
                  data += "			<ContainsItem>" + clipData.actions[tempActions].ContainsItem + "</ContainsItem>\n";
@@ -1316,40 +1322,40 @@ public class VideoQuestXMLMaker : MonoBehaviour
 
              string tempNewPath = string.Empty;
 
-             if (!System.IO.Directory.Exists(path + "\\xmlBackups"))
+             if (!System.IO.Directory.Exists(path + "/xmlBackups"))
              {
-                 System.IO.Directory.CreateDirectory(path + "\\xmlBackups");
+                 System.IO.Directory.CreateDirectory(path + "/xmlBackups");
              }
 
 
              if (CurrentSaveMode == Define.CurrentGameType.DRAGONS_LAIR)
              {
                  tempPath += "xml/DragonsLair.xml";
-                 tempNewPath = path + "\\xmlBackups\\DragonsLair\\" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
-                 if (!System.IO.Directory.Exists(path + "\\xmlBackups\\DragonsLair"))
+                 tempNewPath = path + "/xmlBackups/DragonsLair/" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
+                 if (!System.IO.Directory.Exists(path + "/xmlBackups/DragonsLair"))
                  {
-                     System.IO.Directory.CreateDirectory(path + "\\xmlBackups\\DragonsLair");
+                     System.IO.Directory.CreateDirectory(path + "/xmlBackups/DragonsLair");
                  }
              }
 
              else if (CurrentSaveMode == Define.CurrentGameType.DRAGONS_LAIR_2)
              {
                  tempPath += "xml/DragonsLair2.xml";
-                 tempNewPath = path + "\\xmlBackups\\DragonsLair2\\" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
+                 tempNewPath = path + "/xmlBackups/DragonsLair2/" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
 
-                 if (!System.IO.Directory.Exists(path + "\\xmlBackups\\DragonsLair2"))
+                 if (!System.IO.Directory.Exists(path + "/xmlBackups/DragonsLair2"))
                  {
-                     System.IO.Directory.CreateDirectory(path + "\\xmlBackups\\DragonsLair2");
+                     System.IO.Directory.CreateDirectory(path + "/xmlBackups/DragonsLair2");
                  }
              }
              else if (CurrentSaveMode == Define.CurrentGameType.SPACE_ACE)
              {
                  tempPath += "xml/SpaceAce.xml";
-                 tempNewPath = path + "\\xmlBackups\\SpaceAce\\" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
+                 tempNewPath = path + "/xmlBackups/SpaceAce/" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
 
-                 if (!Directory.Exists(path + "\\xmlBackups\\SpaceAce"))
+                 if (!Directory.Exists(path + "/xmlBackups/SpaceAce"))
                  {
-                     System.IO.Directory.CreateDirectory(path + "\\xmlBackups\\SpaceAce");
+                     System.IO.Directory.CreateDirectory(path + "/xmlBackups/SpaceAce");
                  }
              }
 
@@ -1395,7 +1401,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
          else if (backup)
          {
              string path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-             string fullPath = path + "\\DragonsLair_" + clipData.name + "_" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
+             string fullPath = path + "/DragonsLair_" + clipData.name + "_" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
 
              using (StreamWriter sw = new StreamWriter(fullPath))
              {
@@ -1406,7 +1412,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
          else
          {
              string path = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-             string fullPath = path + "\\DragonsLair_" + clipData.name + "_" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
+             string fullPath = path + "/DragonsLair_" + clipData.name + "_" + DateTime.Now.ToString("HH:mm:ss tt").Replace(" ", string.Empty).Replace(":", "_") + ".xml";
 
              using (StreamWriter sw = new StreamWriter(fullPath))
              {
@@ -1438,7 +1444,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
      {
          string path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 
-         StreamReader reader = new StreamReader(File.OpenRead(path + "\\Word Docs\\build_timing_sheet_Test.csv"));
+         StreamReader reader = new StreamReader(File.OpenRead(path + "/Word Docs/build_timing_sheet_Test.csv"));
 
          List<VideoImporter.SceneData> tempScenes = new List<VideoImporter.SceneData>();
          VideoImporter.SceneData tempScene = new VideoImporter.SceneData();
