@@ -209,6 +209,11 @@ public class Host
 				case UIInput i: parts.Add("input \"" + i.value + "\""); break;
 				case MediaPlayerCtrl m: parts.Add("clip " + m.m_strFileName + " " + m.GetCurrentState() + " " + F(m.Position) + "s"); break;
 			}
+			MethodInfo onGUI = c is MonoBehaviour b && b.enabled ? c.GetType().GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+			if (onGUI == null) continue;
+			GUI.Drawn.Clear();
+			onGUI.Invoke(c, null);
+			if (GUI.Drawn.Count > 0) parts.Add("gui \"" + string.Join(" ", GUI.Drawn).Replace("\n", "\\n") + "\"");
 		}
 		if (go.transform.localPosition != Vector3.zero) parts.Add("at " + go.transform.localPosition);
 		output.WriteLine(new string(' ', depth * 2) + go.name + (parts.Count > 0 ? ": " + string.Join(", ", parts) : ""));

@@ -86,6 +86,25 @@ public static partial class Scenes
 		delay.obj = next;
 	}
 
+	static void BuildDownload()
+	{
+		GameObject cam = Go("UI_Camera", Go("UI_Root"));
+		DownloadManager download = Go("Download", cam).AddComponent<DownloadManager>();
+		download.mainCam = cam.AddComponent<Camera>();
+		download.uipanel = download.gameObject.AddComponent<UIPanel>();
+		download.uipanel.alpha = 0;
+		download.DownloadProgressUI = Go("Progress", download.gameObject);
+		download.progressLabel = Label("ProgressLabel", download.DownloadProgressUI);
+		download.titleLabel = Go("Title", download.gameObject).AddComponent<I2.Loc.Localize>();
+		download.titleLabel.gameObject.AddComponent<UILabel>();
+		download.titleLabel.SetTerm("DownloadRequired");
+		GameObject fetch = Go("DownloadButton", download.gameObject);
+		Button(fetch, download, "StartDownload");
+		GameObject quit = Go("QuitButton", download.gameObject);
+		Button(quit, quit.AddComponent<CloseGame>(), "ExitGame");
+		download.btns = new[] { fetch, quit };
+	}
+
 	static void BuildMainMenu(int game)
 	{
 		GameObject root = Go("UI_Root");

@@ -47,7 +47,10 @@ public static partial class Scenes
 	public static void Build(string name)
 	{
 		int game = Array.FindIndex(Prefix, p => name.StartsWith(p));
-		Go("Debugger").AddComponent<GUI_Debugger>();
+		GameObject debugger = Go("Debugger");
+		debugger.AddComponent<GUI_Debugger>();
+		debugger.AddComponent<FPSDisplay>();
+		debugger.AddComponent<Define>();
 		if (game >= 0 && name == GamePlay(game)) BuildGamePlay(game);
 		else if (game >= 0 && name == MainMenu(game)) BuildMainMenu(game);
 		else if (game >= 0 && name == GameOver(game)) BuildGameOver(game);
@@ -55,6 +58,8 @@ public static partial class Scenes
 		else if (game >= 0 && name == WatchGame(game)) BuildWatchGame(game);
 		else if (game >= 0 && name == Gallery(game)) BuildGallery(game);
 		else if (name == "Build_TimingListScene") BuildTimingList();
+		else if (name == "Scene_1_Download") BuildDownload();
+		else if (name == "Scene_VideoTest") Go("VideoTest").AddComponent<VideoTest>();
 		else if (name == Splash) BuildSplash();
 		else if (name == "Scene_1_Redirect") Go("Redirect").AddComponent<Redirect>();
 		else if (name == "EmptyScene") Go("Loader").AddComponent<LoadSceneOnStart>();

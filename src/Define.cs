@@ -284,6 +284,8 @@ public class Define : MonoBehaviour {
 				yield return 0;
 			}
 			
+			File.WriteAllBytes(googleFiles, www.bytes);
+			
 			
 			// Idles about five seconds, since t gains deltaTime/5 each frame until it reaches 1.
 			float t = 0;

@@ -78,6 +78,7 @@ public class DownloadManager : MonoBehaviour
 	{
 		if(!downloading)
 		{
+			downloading = true;
 			GooglePlayDownloader.FetchOBB();
 			StartCoroutine(loadLevel());
 			// Hides every button in btns so the download can't be started again from the screen.

@@ -1,5 +1,6 @@
 /*
- * Smooths frame time by moving a tenth of the way toward each frame's deltaTime.
+ * Smooths frame time by moving a tenth of the way toward each frame's deltaTime, and shows it as
+ * frames per second.
  */
 using UnityEngine;
 
@@ -14,6 +15,6 @@ public class FPSDisplay : MonoBehaviour
 
 	void OnGUI()
 	{
-		
+		GUI.Label(new Rect(0, 0, Screen.width, Screen.height / 50), string.Format("{0:0.} fps", 1.0f / deltaTime));
 	}
 }

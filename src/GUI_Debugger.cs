@@ -1,6 +1,7 @@
 /*
- * Keeps debug text in a static string and adds stack-traced error entries to it, and can write it
- * out as a log file. One instance is kept across scene loads.
+ * Keeps debug text in a static string, with stack-traced error entries and standout entries set
+ * apart, shows it in a scroll view while debugging is on, and can write it out as a log file. One
+ * instance is kept across scene loads.
  */
 using UnityEngine;
 
@@ -14,6 +15,7 @@ public class GUI_Debugger : MonoBehaviour {
 	public const bool PrintErrorDebug = false;
 
 	public static void PrintScreen(string val, bool standout = false) {
+		output += standout ? "\n****** " + val + " ******\n\n" : val + "\n";
 	}
 
 	public static void PrintError(string val) {
@@ -24,6 +26,7 @@ public class GUI_Debugger : MonoBehaviour {
 	}
 
 	public static void PrintScreenNoExtraData(string val) {
+		output += val + "\n";
 	}
 
 	public static void PrintLog() {
@@ -42,6 +45,12 @@ public class GUI_Debugger : MonoBehaviour {
 	}
 	
 	public void OnGUI () {	
+		if (!ShowingDebug) return;
+
+		Rect view = new Rect(0, 0, Screen.width - 20, 20 * output.Split('\n').Length);
+		scrollPosition = GUI.BeginScrollView(new Rect(0, 0, Screen.width, Screen.height), scrollPosition, view);
+		GUI.Label(view, output);
+		GUI.EndScrollView();
 	}
 	public void Start()
 	{

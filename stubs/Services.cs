@@ -189,6 +189,16 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static int width = 1920, height = 1080;
+	}
+
+	/// <summary>Immediate-mode drawing: what OnGUI draws is kept as text for the host to print.</summary>
+	public static class GUI
+	{
+		public static readonly List<string> Drawn = new List<string>();
+		public static void Label(Rect position, string text) { Drawn.Add(text); }
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
+		public static void EndScrollView() { }
 	}
 
 	public enum FullScreenMovieControlMode { Full }

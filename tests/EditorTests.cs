@@ -10,19 +10,14 @@ using Xunit;
 /// </summary>
 public class EditorTests : IDisposable
 {
-	readonly string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-	readonly string home = Environment.GetEnvironmentVariable("HOME");
+	readonly Workspace workspace = new Workspace();
+	readonly string root;
 	readonly Play play;
 
 	public EditorTests()
 	{
-		Directory.CreateDirectory(Path.Combine(root, "src", "Resources", "xml"));
-		foreach (string file in Directory.GetFiles(Path.Combine(new Settings().SrcDir, "Resources", "xml")))
-			File.Copy(file, Path.Combine(root, "src", "Resources", "xml", Path.GetFileName(file)));
-		Directory.CreateDirectory(Path.Combine(root, "Desktop"));
-		Directory.CreateDirectory(Path.Combine(root, "Documents"));
-		Environment.SetEnvironmentVariable("HOME", root);
-		play = new Play(0, Scenes.Splash, s => s.SrcDir = Path.Combine(root, "src"));
+		root = workspace.Root;
+		play = new Play(0, Scenes.Splash, s => s.SrcDir = workspace.Src);
 		Load("Build_TimingListScene");
 	}
 
@@ -31,8 +26,7 @@ public class EditorTests : IDisposable
 	public void Dispose()
 	{
 		play.Dispose();
-		Environment.SetEnvironmentVariable("HOME", home);
-		Directory.Delete(root, true);
+		workspace.Dispose();
 	}
 
 	VideoQuestXMLMaker Maker { get { return play.Get<VideoQuestXMLMaker>("UI Root"); } }
