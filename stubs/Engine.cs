@@ -44,7 +44,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is Component c) return Engine.Clone(c.gameObject).GetComponent(c.GetType());
 			return Engine.Clone((GameObject)original);
 		}
 		public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
@@ -123,10 +122,9 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void SendMessage(string methodName, object value = null)
+		public void SendMessage(string methodName)
 		{
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-				Engine.Send(b, methodName, value == null ? new object[0] : new[] { value });
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, methodName);
 		}
 
 		public static GameObject Find(string name)
@@ -143,7 +141,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component
@@ -286,7 +283,6 @@ namespace UnityEngine
 			levelIndex = -1;
 			QuitRequested = false;
 			Time.time = 0f;
-			Time.frameCount = 0;
 			Input.Clear();
 		}
 
@@ -503,7 +499,6 @@ namespace UnityEngine
 		// ---------------------------------------------------------------- the frame
 		public static void Step()
 		{
-			Time.frameCount++;
 			Time.time += StepSeconds;
 			for (bool any = true; any;)
 			{

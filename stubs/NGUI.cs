@@ -18,9 +18,6 @@ public class EventDelegate
 	public EventDelegate() { }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
 	public void Set(MonoBehaviour target, string methodName)
 	{
 		mTarget = target;

@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return Engine.StepSeconds; } }
 		public static float time { get; internal set; }
-		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 	}
 
