@@ -228,15 +228,13 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		Settings settings;
-		try { settings = Settings.Parse(args); }
-		catch (Exception e)
+		var host = new Host(Console.Out);
+		try { host.Start(Settings.Parse(args)); }
+		catch (Exception e) when (e is ArgumentException || e is FormatException)
 		{
 			Console.Error.WriteLine(e.Message + "\nusage: Host <game 0|1|2> [<scene name or build index>] [--clip-length s] [--prefs file] [--store folder] [--base-url url] [--seed n] [--src folder]");
 			return 2;
 		}
-		var host = new Host(Console.Out);
-		host.Start(settings);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) host.Run(line);
 		if (!Engine.QuitRequested) Application.Quit();

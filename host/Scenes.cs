@@ -63,7 +63,6 @@ public static partial class Scenes
 		else if (name == Splash) BuildSplash();
 		else if (name == "Scene_1_Redirect") Go("Redirect").AddComponent<Redirect>();
 		else if (name == "EmptyScene") Go("Loader").AddComponent<LoadSceneOnStart>();
-		else Go("StandIn").AddComponent<UILabel>().text = "stand-in for " + name;
 	}
 
 	// ------------------------------------------------------------------ kit
