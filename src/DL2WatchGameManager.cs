@@ -5,7 +5,7 @@
  * that fade spawns a clip. Every finished clip lands in VideoFinished, which chains death clips
  * and, in play-all mode, the next scene, or else returns to the menu. currentVideo and
  * currentDeath are the shared cursor that every step reads and advances, and ReturnToMenu resets
- * both.
+ * both, with the play-all mode.
  */
 using System;
 using System.Collections.Generic;

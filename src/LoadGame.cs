@@ -1,7 +1,7 @@
 /*
  * Chooses the next scene for a menu button and loads it after a fade. A PlayGame button sends the
- * base game to the tutorial once, while the other games go straight to play and either reset or
- * reload saved achievement state, depending on Define.Continuing. A TutorialManager button leaves
+ * base game to the tutorial once, while the other games go straight to play, and each game either
+ * resets or reloads its saved achievement state, depending on Define.Continuing. A TutorialManager button leaves
  * the tutorial for play or for the menu. Static flags carry state between presses and across the
  * scene change.
  */
