@@ -61,15 +61,13 @@ public static partial class Scenes
 		FadeToBlack(cam, null);
 	}
 
-	static readonly string[] AttractTimingList = { "xml/DragonsLair", "xml/DragonsLair2", "xml/SpaceAce" };
-
 	static void BuildWatchGame(int game)
 	{
 		GameObject root = Go("UI_Root");
 		GameObject cam = Go("UI_Camera", root);
 		cam.AddComponent<Camera>();
 		WatchGameManager watch = Go("WatchGame", cam).AddComponent<WatchGameManager>();
-		watch.xmlpath = AttractTimingList[game];
+		watch.xmlpath = TimingList[game];
 		watch.clipParent = Go("Clips", cam).transform;
 		watch.OnVideoFinishedPlaying = new EventDelegate(watch, "SpawnNextVideo");
 		watch.SceneToLoadWhenCompleted = Loader(root, "ToMenu", MainMenu(game));
@@ -101,13 +99,10 @@ public static partial class Scenes
 		Button(gallery.playAllBtn, gallery, "PlayAll");
 
 		gallery.PausePanel = Go("PausePanel", cam, false);
-		GameObject pause = Go("PauseButton", gallery.PausePanel);
-		Button(pause, gallery, "OpenExitScreen");
-		gallery.openScreenBinding = KeyBinding(pause, KeyCode.Escape, true);
 		gallery.ExitScreen = Panel("ExitScreen", cam, false);
-		GameObject resume = Go("Resume", gallery.ExitScreen);
-		Button(resume, gallery, "CloseExitScreen");
-		gallery.closeScreenBinding = KeyBinding(resume, KeyCode.Escape, false);
+		UIKeyBinding[] bindings = PauseAndResume(gallery.PausePanel, gallery.ExitScreen, gallery, "OpenExitScreen", "CloseExitScreen", KeyCode.Escape);
+		gallery.openScreenBinding = bindings[0];
+		gallery.closeScreenBinding = bindings[1];
 		Button(Go("Stop", gallery.ExitScreen), gallery, "ReturnToMenu");
 		FadeToBlack(cam, music);
 	}

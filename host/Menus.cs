@@ -32,7 +32,7 @@ public static partial class Scenes
 		load.type = type;
 		load.MenuScene = MainMenu(game);
 		load.GamePlayScene = GamePlay(game);
-		load.TutoiralScene = "Scene_2_3_DragonsLair_Tutorial";
+		load.TutoiralScene = Tutorial;
 		load.delay = 2;
 		return load;
 	}

@@ -21,7 +21,7 @@ public static partial class Scenes
 	public static readonly List<string> BuildList = new List<string>
 	{
 		Splash, "Scene_1_Download", "EmptyScene", "Scene_1_Redirect",
-		MainMenu(0), GamePlay(0), GameOver(0), "Scene_2_3_DragonsLair_Tutorial", "Scene_2_4_DragonsLair_AttractVideo", "Scene_2_5_DragonsLair_Gallery",
+		MainMenu(0), GamePlay(0), GameOver(0), Tutorial, "Scene_2_4_DragonsLair_AttractVideo", "Scene_2_5_DragonsLair_Gallery",
 		MainMenu(1), GamePlay(1), GameOver(1), "Scene_3_3_DragonsLair2_AttractVideo", "Scene_3_4_DragonsLair2_WatchGame",
 		MainMenu(2), GamePlay(2), GameOver(2), "Scene_4_3_SpaceAce_AttractVideo", "Scene_4_4_SpaceAce_Gallery",
 		"Build_TimingListScene", "Scene_VideoTest",
@@ -111,6 +111,16 @@ public static partial class Scenes
 		return binding;
 	}
 
+	/// <summary>A pause button that opens the exit screen and a resume button on it, each bound to the key; the resume binding starts off.</summary>
+	static UIKeyBinding[] PauseAndResume(GameObject pauseParent, GameObject exitScreen, MonoBehaviour target, string open, string close, KeyCode key)
+	{
+		GameObject pause = Go("PauseButton", pauseParent);
+		GameObject resume = Go("Resume", exitScreen);
+		Button(pause, target, open);
+		Button(resume, target, close);
+		return new[] { KeyBinding(pause, key, true), KeyBinding(resume, key, false) };
+	}
+
 	static AudioSource Audio(string name, GameObject parent, float seconds)
 	{
 		AudioSource source = Go(name, parent).AddComponent<AudioSource>();
@@ -192,13 +202,10 @@ public static partial class Scenes
 		gm.CabinetScoreSprites = Digits("CabinetScoreDigit", gm.CabinetOverlay, 7);
 		gm.CabinetLiveSprites = Digits("CabinetLivesDigit", gm.CabinetOverlay, 2);
 
-		GameObject pause = Go("PauseButton", cam);
-		Button(pause, gm, "OpenExitScreen_Editor");
-		gm.OpenScreenBinding_Editor = KeyBinding(pause, KeyCode.JoystickButton7, true);
 		gm.ExitScreen_Editor = Go("ExitScreen", cam, false);
-		GameObject resume = Go("Resume", gm.ExitScreen_Editor);
-		Button(resume, gm, "CloseExitScreen_Editor");
-		gm.CloseScreenBinding_Editor = KeyBinding(resume, KeyCode.JoystickButton7, false);
+		UIKeyBinding[] bindings = PauseAndResume(cam, gm.ExitScreen_Editor, gm, "OpenExitScreen_Editor", "CloseExitScreen_Editor", KeyCode.JoystickButton7);
+		gm.OpenScreenBinding_Editor = bindings[0];
+		gm.CloseScreenBinding_Editor = bindings[1];
 		Button(Go("ExitGame", gm.ExitScreen_Editor), gm, "ExitGame");
 		gm.PickupObjects_Editor = Go("PickupObjects", gm.ExitScreen_Editor, false);
 		gm.PickupIcons_Editor = Enumerable.Range(1, 11)
