@@ -181,8 +181,10 @@ public static partial class Scenes
 		// Game 1 chooses new or continued on the shield before the shift; the others choose here.
 		GameObject newGame = Go(game == 1 ? "StartGame" : "NewGame", play);
 		LoadGame toPlay = LoadGameButton(newGame, game, LoadGame.LoadBtnType.PlayGame);
+		// Game 0's new games also clear the checkpoint and arcade values left by an earlier game.
+		ResetArcadeValuesBtn reset = game == 0 ? play.AddComponent<ResetArcadeValuesBtn>() : null;
 		if (game == 1) Button(newGame, toPlay, "StartLoadLevel");
-		else Button(newGame, controller, "ResetContinuing").onClick.Add(new EventDelegate(toPlay, "StartLoadLevel"));
+		else NewGame(newGame, controller, reset).onClick.Add(new EventDelegate(toPlay, "StartLoadLevel"));
 		if (game == 0)
 		{
 			// A TutorialManager-type button leaves for its MenuScene when no Play routed to the tutorial.
@@ -196,7 +198,7 @@ public static partial class Scenes
 		GameObject keep = Go("Continue", shield);
 		GameObject fresh = Go("NewGame", shield);
 		Button(keep, controller, "SetContinuing");
-		Button(fresh, controller, "ResetContinuing");
+		NewGame(fresh, controller, reset);
 		foreach (GameObject b in new[] { keep, fresh })
 			b.GetComponent<UIButton>().onClick.Add(game == 1 ? new EventDelegate(controller, "ConfirmMove")
 				: new EventDelegate(LoadGameButton(b, game, LoadGame.LoadBtnType.PlayGame), "StartLoadLevel"));
@@ -214,7 +216,6 @@ public static partial class Scenes
 		settings.CurrentMaxLivesCount = Label("Lives", optionsPanel, "3");
 		Button(Go("LivesUp", optionsPanel), settings, "IncreaseLives");
 		Button(Go("LivesDown", optionsPanel), settings, "DecreaseLives");
-		Button(Go("ResetArcade", optionsPanel), optionsPanel.AddComponent<ResetArcadeValuesBtn>(), "ResetTheArcadeValues");
 		ShowHide(Go("Back", optionsPanel), main, optionsPanel);
 
 		// Extras: gallery, watch game, credits, leaderboard, achievements.
@@ -274,6 +275,13 @@ public static partial class Scenes
 		platform.MobileObjs[0].SetActive(false);
 		Label("DevBuild", cam, "DEV BUILD").gameObject.AddComponent<HideIfNotDevBuild>();
 		FadeToBlack(cam, music);
+	}
+
+	static UIButton NewGame(GameObject go, MainMenuBackgroundController controller, ResetArcadeValuesBtn reset)
+	{
+		UIButton button = Button(go, controller, "ResetContinuing");
+		if (reset != null) button.onClick.Add(new EventDelegate(reset, "ResetTheArcadeValues"));
+		return button;
 	}
 
 	static UISprite Toggle(string name, GameObject parent, MonoBehaviour target, string method)

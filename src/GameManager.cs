@@ -261,6 +261,7 @@ public class GameManager : MonoBehaviour {
 			PlayerPrefsX.SetBool("flawlessAchievement",  Define.flawlessIntact);
 			PlayerPrefsX.SetStringArray("redoList",  ReDoList.ToArray());
 			PlayerPrefs.SetString("lastSceneUsed",  LastUsedScene);
+			PlayerPrefs.SetInt("CurrentRound",  CurrentRound);
 			PlayerPrefsX.SetBool("Completed_1st_Pass",  Completed_1st_Pass);
 			PlayerPrefsX.SetBool("Completed_2nd_Pass",  Completed_2nd_Pass);
 			PlayerPrefsX.SetBool("Completed_3rd_Pass",  Completed_3rd_Pass);

@@ -89,6 +89,8 @@ public class LoadGame : MonoBehaviour {
 					{
 						Define.butterflyIntact = PlayerPrefsX.GetBool("butterflyAchievement");
 						Define.missedTreasuresCount = PlayerPrefs.GetInt("missedTreasuresCount");
+						
+						GameManager.CurrentSceneName = PlayerPrefs.GetString("DL2_CurrentScene");
 					}
 				}
 			}
@@ -126,6 +128,8 @@ public class LoadGame : MonoBehaviour {
 					{
 						Define.infantalizedIntact = PlayerPrefsX.GetBool("infantalizedAchievement");
 						Define.goGoAceIntact = PlayerPrefsX.GetBool("goGoAceAchievement");
+						
+						GameManager.CurrentSceneName = PlayerPrefs.GetString("SA_CurrentScene");
 					}
 				}
 				

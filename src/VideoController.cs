@@ -948,8 +948,8 @@ public class VideoController : MonoBehaviour
                     }
                 }
 
-                VideoImporter.CreateNextScene(nextScene, false, flippedScene);
                 GameManager.CurrentSceneName = nextScene;
+                VideoImporter.CreateNextScene(nextScene, false, flippedScene);
                 GameManager.SaveGame();
             }
             else if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE)

@@ -179,6 +179,7 @@ public class VideoImporter : MonoBehaviour
 				GameManager.ReDoList = new List<string> (PlayerPrefsX.GetStringArray ("redoList"));
 
 				GameManager.LastUsedScene = PlayerPrefs.GetString ("lastSceneUsed");
+				GameManager.CurrentRound = PlayerPrefs.GetInt ("CurrentRound");
 
 			} else if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_2) {
 				bool[] vals = PlayerPrefsX.GetBoolArray("DL2_Pickups_PickedUp");

@@ -67,7 +67,7 @@ public class GamePlayTests
 	}
 
 	[Fact]
-	public void J2_HomeModeReplaysAFailedSceneAndRestartsFromTheCheckpoint()
+	public void J2_HomeModeReplaysAFailedSceneKeepsTheCheckpointAndANewGameStartsOver()
 	{
 		using var play = new Play(0, global::Scenes.MainMenu(0), s => s.ClipLength = 1);
 		NewGameFromMenu(play, home: true);
@@ -85,7 +85,7 @@ public class GamePlayTests
 		play.Run("key F2", "wait 0.5", "key Escape", "click ExitGame", "wait 0.1");
 		Assert.Equal(global::Scenes.MainMenu(0), Application.loadedLevelName);
 		play.Run("wait 2.2", "click Play", "wait 2.2", "click NewGame");
-		Assert.Equal(checkpoint, play.Scenes(3).First());
+		Assert.Equal("S01Home - Opening", play.Scenes(3).First());
 	}
 
 	[Fact]
@@ -95,7 +95,7 @@ public class GamePlayTests
 		try
 		{
 			string saved;
-			int lives, score;
+			int lives, score, round;
 			using (var first = new Play(0, global::Scenes.MainMenu(0), s => s.PrefsFile = prefs))
 			{
 				NewGameFromMenu(first);
@@ -104,6 +104,7 @@ public class GamePlayTests
 				Define.flawlessIntact = false;
 				lives = GameManager.currentLives;
 				score = GameManager.currentScore;
+				round = GameManager.CurrentRound;
 				first.Run("quit");
 			}
 			Assert.Equal(1, lives);
@@ -118,6 +119,7 @@ public class GamePlayTests
 			Assert.Equal(score + 49, GameManager.currentScore);
 			Assert.False(Define.flawlessIntact);
 			Assert.Equal(2, GameManager.SceneChoices[0].Count);
+			Assert.Equal(round, GameManager.CurrentRound);
 			Assert.Equal(saved, PlayerPrefs.GetString("CurrentScene"));
 		}
 		finally { System.IO.File.Delete(prefs); }

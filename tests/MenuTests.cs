@@ -93,7 +93,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheMenuLaunchesTheSavedVolumesFliesBatsResetsArcadeValuesAndQuits()
+	public void TheMenuLaunchesTheSavedVolumesFliesBatsAndQuits()
 	{
 		using var play = new Play(0, Scenes.Splash);
 		PlayerPrefs.SetFloat("SFX_Vol", -40);
@@ -110,11 +110,8 @@ public class MenuTests
 		play.Run("wait 6.2");
 		Assert.Equal(0, bats.childCount);
 
-		GameManager.CheckPtScene = "S05 - Ropes";
-		play.Run("click Start", "wait 2.2", "click Options", "wait 2.2", "click ResetArcade");
-		Assert.Null(GameManager.CheckPtScene);
 		HighScoreManager.HighScores[0] = 777;
-		play.Run("click Back", "wait 2.2", "click Quit");
+		play.Run("click Start", "wait 2.2", "click Quit");
 		Assert.True(Engine.QuitRequested);
 		Assert.Equal(777, PlayerPrefsX.GetIntArray("DRAGONS_LAIR_HighScores")[0]);
 	}

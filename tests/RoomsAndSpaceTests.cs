@@ -37,6 +37,7 @@ public class RoomsAndSpaceTests
 		Assert.Contains("[clip] DragonsLair2/S02P.mp4", play.Output);
 		Assert.All(GameManager.InGamePickups, p => Assert.True(p.PickedUp));
 		Assert.Equal(Scenes.MainMenu(1), Application.loadedLevelName);
+		Assert.Equal("1", PlayerPrefs.GetString("DL2_CurrentScene"));
 		Assert.Null(HighScoreManager.CurrentHighScorePrompt);
 	}
 
@@ -151,6 +152,8 @@ public class RoomsAndSpaceTests
 			Assert.Equal(flips, GameManager.FlippedScenes);
 			Assert.True(GameManager.InGamePickups.Single(p => p.Type == Define.PickupType.SWORD).PickedUp);
 			Assert.False(GameManager.InGamePickups.Single(p => p.Type == Define.PickupType.HOURGLASS).PickedUp);
+			play.Run("quit");
+			Assert.Equal(saved, PlayerPrefs.GetString("DL2_CurrentScene"));
 		}
 		finally { System.IO.File.Delete(prefs); }
 	}
@@ -180,6 +183,8 @@ public class RoomsAndSpaceTests
 			Assert.True(VideoImporter.playingReverse);
 			Assert.Equal(GameManager.Diffculty.Hard, GameManager.CurrentDiffculty);
 			Assert.Equal(score, GameManager.currentScore);
+			play.Run("quit");
+			Assert.Equal("4", PlayerPrefs.GetString("SA_CurrentScene"));
 		}
 		finally { System.IO.File.Delete(prefs); }
 	}
