@@ -526,7 +526,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
          VideoQuestActionData actionData = ActionDataList.GetChild(CurrentActionFrame).GetComponent<VideoQuestActionData>();
 
          ActionDataList.GetChild(CurrentActionFrame).gameObject.SetActive(false);
-         CurrentActionFrame++;
+         CurrentActionFrame = ActionDataList.childCount - 1;
 
          VideoQuestActionData actionData2 = ActionDataList.GetChild(CurrentActionFrame).GetComponent<VideoQuestActionData>();
          actionData2.startTime.text = actionData.endTime.text;
@@ -620,7 +620,9 @@ public class VideoQuestXMLMaker : MonoBehaviour
          if (ActionDataList.childCount > 1)
          {
              actionColors.RemoveAt(CurrentActionFrame);
-             Destroy(ActionDataList.GetChild(CurrentActionFrame).gameObject);
+             Transform view = ActionDataList.GetChild(CurrentActionFrame);
+             view.parent = null;
+             Destroy(view.gameObject);
              CurrentActionFrame--;
 
              if (CurrentActionFrame < 0)
@@ -718,6 +720,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
 
      public void DuplicateCurrentScene()
      {
+         UpdateClipData();
          SceneList.Insert(SceneIndex + 1, new VideoImporter.SceneData
          {
              name = SceneList[SceneIndex].name,
@@ -858,8 +861,6 @@ public class VideoQuestXMLMaker : MonoBehaviour
 
      public void LoadXML()
      {
-         SceneList = new List<VideoImporter.SceneData>();
-
          XmlDocument doc = new XmlDocument();
 
          string tempPath = LoadXMLPath.text.Replace("\\", "/");
@@ -868,6 +869,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
              StartCoroutine(ShowFeedback("File does not exist"));
              return;
          }
+         SceneList = new List<VideoImporter.SceneData>();
          doc.Load(tempPath);
          foreach (XmlNode dataNode in doc.DocumentElement.ChildNodes)
          {

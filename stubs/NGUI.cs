@@ -112,6 +112,14 @@ public class UIPopupList : MonoBehaviour
 		get { return mSelectedItem; }
 		set { if (mSelectedItem == value) return; mSelectedItem = value; EventDelegate.Execute(onChange); }
 	}
+
+	/// <summary>Sends the selection on start: the first item when none is chosen, else the chosen one again.</summary>
+	void Start()
+	{
+		string chosen = string.IsNullOrEmpty(mSelectedItem) && items.Count > 0 ? items[0] : mSelectedItem;
+		mSelectedItem = null;
+		value = chosen;
+	}
 }
 
 /// <summary>A text input: its value is shown on its label.</summary>

@@ -32,6 +32,8 @@ public class EditorTests : IDisposable
 	VideoQuestXMLMaker Maker { get { return play.Get<VideoQuestXMLMaker>("UI Root"); } }
 	string Text(string name) { return play.Get<UILabel>(name).text; }
 	void Call(params string[] methods) { foreach (string m in methods) play.Run("call \"UI Root\" " + m, "wait 0.05"); }
+	/// <summary>The mode popup loads only its first selection (game 0's, on start); another is loaded by hand.</summary>
+	void Open(string mode) { play.Run("set Mode " + mode, "wait 0.1"); Call("LoadXML"); }
 
 	static string Describe(VideoImporter.SceneData s)
 	{
@@ -44,7 +46,6 @@ public class EditorTests : IDisposable
 	[Fact]
 	public void J18_AListLoadedEditedAndSavedLoadsBackWithTheEdits()
 	{
-		play.Run("set Mode Dragons Lair", "wait 0.1");
 		Assert.Equal("S01 - Opening", Text("SceneName"));
 		play.Run("set SceneName S01 - Renamed", "set StartTime 1.25", "set Correct_DOWN true", "set Flags optional");
 		Call("PrintXML");
@@ -73,7 +74,7 @@ public class EditorTests : IDisposable
 		Define.CurrentGame = (Define.CurrentGameType)game;
 		string before = string.Join("\n", VideoImporter.GetSceneDataFromPath(path, false).Select(Describe));
 		Load("Build_TimingListScene");
-		play.Run("set Mode " + mode, "wait 0.1");
+		Open(mode);
 		Assert.Equal(path, Text("LoadPath"));
 		for (int i = 0; i < Maker.SceneList.Count; i++) Call("GotoNextSceneData");
 		Call("PrintXMLAndOverWriteResourceFile", "LoadXMLResourceXML");
@@ -83,23 +84,30 @@ public class EditorTests : IDisposable
 	}
 
 	[Fact]
-	public void AMissingFileIsReportedAndTheModeLoadsOnlyTheFirstTime()
+	public void AMissingFileIsReportedAndKeepsTheListAndTheModeLoadsOnlyTheFirstTime()
 	{
-		play.Run("set Mode SpaceAce", "wait 0.1", "set LoadPath /no/such/list.xml");
+		play.Run("set LoadPath /no/such/list.xml");
 		Call("LoadXML");
 		Assert.Equal("Feedback: File does not exist", Text("Feedback"));
-		play.Run("set Mode Dragons Lair", "wait 0.1");
-		Assert.Equal("Dragons Lair", Text("ModeLabel"));
-		Assert.EndsWith("/Resources/xml/DragonsLair.xml", Text("LoadPath"));
-		Assert.Equal("1", Text("SceneName"));
+		Assert.Equal(47, Maker.SceneList.Count);
+		play.Run("set Mode SpaceAce", "wait 0.1");
+		Assert.Equal("SpaceAce", Text("ModeLabel"));
+		Assert.EndsWith("/Resources/xml/SpaceAce.xml", Text("LoadPath"));
+		Assert.Equal("S01 - Opening", Text("SceneName"));
 	}
 
 	[Fact]
-	public void DuplicatesAreNumberedAndTheLastSceneAndActionStay()
+	public void DuplicatesKeepTheTypedNameNewActionsFollowTheLastAndTheLastSceneAndActionStay()
 	{
-		play.Run("set Mode SpaceAce", "wait 0.1");
+		Open("SpaceAce");
+		play.Run("set SceneName 1x");
 		Call("DuplicateCurrentScene", "DuplicateCurrentScene", "DuplicateCurrentScene");
-		Assert.Equal(new[] { "1", "1 (Duplicate)", "1 (Duplicate 1)", "1 (Duplicate 2)", "2" }, Maker.SceneList.Take(5).Select(s => s.name));
+		Assert.Equal(new[] { "1x", "1x (Duplicate)", "1x (Duplicate 1)", "1x (Duplicate 2)", "2" }, Maker.SceneList.Take(5).Select(s => s.name));
+		Call("GotoNextSceneData", "CreateNewAction", "UpdateClipData");
+		Assert.Equal(new[] { 1f, 2f, 2.2f, 3.5f, 2f, 2f }, Maker.clipData.actions.SelectMany(a => new[] { a.startFrame, a.endFrame }));
+		Call("GotoPreviousActionData", "GotoPreviousActionData", "DeleteCurrentActionData");
+		VideoQuestActionData shown = Maker.ActionDataList.GetChild(0).GetComponent<VideoQuestActionData>();
+		Assert.True(shown.gameObject.activeSelf && shown.startTime.text == "2.2");
 		Call("AddScene");
 		Assert.Equal("Example_Scene_15", Maker.SceneList.Last().name);
 		Assert.Single(Maker.SceneList.Last().actions);
@@ -118,7 +126,7 @@ public class EditorTests : IDisposable
 	[Fact]
 	public void TimesMoveByTheTypedValueForTheChosenActionsAndNeverBelowZero()
 	{
-		play.Run("set Mode SpaceAce", "wait 0.1");
+		Open("SpaceAce");
 		Call("GotoNextSceneData", "GotoNextSceneData", "GotoNextSceneData", "GotoNextSceneData", "GotoNextSceneData", "GotoNextSceneData");
 		Assert.Equal("8", Text("SceneName"));
 		play.Run("set AdjustTime 0.5");
@@ -135,7 +143,7 @@ public class EditorTests : IDisposable
 	[Fact]
 	public void TheTestControllerPlaysTheSceneWithPauseAndStepAndDiesOnAWrongKey()
 	{
-		play.Run("set Mode SpaceAce", "wait 0.1");
+		Open("SpaceAce");
 		Call("LoadAndPlayCurrentSceneData");
 		play.Run("wait 1.5", "key UpArrow");
 		VideoController clip = Maker.CurrentVideoClip.GetComponent<VideoController>();
@@ -162,7 +170,8 @@ public class EditorTests : IDisposable
 	[Fact]
 	public void AutoPlayFollowsTheWindowsAndAMissedWindowDies()
 	{
-		play.Run("set Mode SpaceAce", "wait 0.1", "set AutoPlay on");
+		Open("SpaceAce");
+		play.Run("set AutoPlay on");
 		Call("LoadAndPlayCurrentSceneData");
 		play.Run("wait 4.5");
 		Assert.DoesNotContain("S1D1", play.Output);
@@ -176,7 +185,8 @@ public class EditorTests : IDisposable
 	public void ABackupGoesToTheDocumentsAndQuittingSavesOverTheResourceAfterCopyingIt()
 	{
 		string resource = Path.Combine(root, "src", "Resources", "xml", "SpaceAce.xml");
-		play.Run("set Mode SpaceAce", "wait 0.1", "set SceneName 1b", "call \"UI Root\" PrintXML true false");
+		Open("SpaceAce");
+		play.Run("set SceneName 1b", "call \"UI Root\" PrintXML true false");
 		Assert.StartsWith("DragonsLair_1b_", Path.GetFileName(Directory.GetFiles(Path.Combine(root, "Documents")).Single()));
 		string before = File.ReadAllText(resource);
 		play.Run("quit");
