@@ -78,11 +78,13 @@ public class Host
 		PlayerPrefs.UseFile(s.PrefsFile);
 		MediaPlayerCtrl.ClipLength = s.ClipLength;
 		WWW.BaseUrl = s.BaseUrl;
+		GooglePlayDownloader.StorageRoot = Define.androidSDCardPath;
 		GooglePlayDownloader.ExpansionFolder = Define.androidObbPath;
 		GooglePlayDownloader.MainFileName = Define.android_obb + ".obb";
 		GooglePlayDownloader.StoreFolder = s.StoreFolder;
 		if (s.Seed.HasValue) UnityEngine.Random.InitState(s.Seed.Value);
 		Define.CurrentGame = (Define.CurrentGameType)s.Game;
+		LoadSceneOnStart.newScene = Scenes.MainMenu(s.Game);
 		Scenes.RegisterPrefabs();
 		if (!Scenes.BuildList.Contains(s.Scene)) throw new ArgumentException("no scene " + s.Scene);
 		Engine.LoadScene(s.Scene);
@@ -207,6 +209,7 @@ public class Host
 				case UIToggle t: parts.Add("toggle " + (t.value ? "on" : "off")); break;
 				case UIPopupList p: parts.Add("popup " + p.value); break;
 				case UIInput i: parts.Add("input \"" + i.value + "\""); break;
+				case UIScrollBar s: parts.Add("scroll " + F(s.value)); break;
 				case MediaPlayerCtrl m: parts.Add("clip " + m.m_strFileName + " " + m.GetCurrentState() + " " + F(m.Position) + "s"); break;
 			}
 			MethodInfo onGUI = c is MonoBehaviour b && b.enabled ? c.GetType().GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;

@@ -161,7 +161,8 @@ public static partial class Scenes
 		startFade.titleImage = titleImage;
 		controller.TitleScreen = title;
 		controller.StartButton = startFade;
-		TitleScreenSkip skip = Go("TitleSkip", title).AddComponent<TitleScreenSkip>();
+		// Beside the panels, so that it runs on every load, also when the high-score table hides the title.
+		TitleScreenSkip skip = Go("TitleSkip", menu).AddComponent<TitleScreenSkip>();
 		skip.TitleScreen = title;
 		skip.TitleScreenUI = titleUI;
 		skip.StartButton = start.GetComponent<UIButton>();
@@ -193,7 +194,7 @@ public static partial class Scenes
 			toTutorial.MenuScene = toTutorial.TutoiralScene;
 			Button(tutorial, toTutorial, "StartLoadLevel");
 		}
-		if (game == 1) Button(Go("Back", play), controller, "ShiftBackgroundRight");
+		if (game == 1) Button(Go("PlayBack", play), controller, "ShiftBackgroundRight");
 		else ShowHide(Go("Back", play), main, play);
 		GameObject keep = Go("Continue", shield);
 		GameObject fresh = Go("NewGame", shield);

@@ -1,18 +1,19 @@
 /*
- * Stand-in for the expansion-file downloader: it answers the expansion folder and the expansion
- * files found there, and "fetches" the main file by copying it from a folder that stands in for
+ * Stand-in for the expansion-file downloader: it answers the expansion folder while external storage
+ * is there and the expansion files found in it, and "fetches" the main file by copying it from a folder that stands in for
  * the store (a host setting; without it nothing is fetched).
  */
 using System.IO;
 
 public static class GooglePlayDownloader
 {
-	/// <summary>The device's expansion folder and the main file's name (set by the host).</summary>
-	public static string ExpansionFolder, MainFileName;
+	/// <summary>The device's external storage, its expansion folder and the main file's name (set by the host).</summary>
+	public static string StorageRoot, ExpansionFolder, MainFileName;
 	/// <summary>The folder standing in for the store.</summary>
 	public static string StoreFolder;
 
-	public static string GetExpansionFilePath() { return Directory.Exists(ExpansionFolder) ? ExpansionFolder : null; }
+	/// <summary>The expansion folder whenever external storage is there (the download makes the folder), else null.</summary>
+	public static string GetExpansionFilePath() { return Directory.Exists(StorageRoot) ? ExpansionFolder : null; }
 	public static string GetMainOBBPath(string expansionFilePath) { return Existing(expansionFilePath, MainFileName); }
 	public static string GetPatchOBBPath(string expansionFilePath) { return Existing(expansionFilePath, "patch" + MainFileName.Substring(MainFileName.IndexOf('.'))); }
 

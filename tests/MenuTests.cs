@@ -57,6 +57,8 @@ public class MenuTests
 		Assert.StartsWith(text, play.Get<UILabel>("CreditsText").text);
 		play.Run("key DownArrow", "key DownArrow");
 		Assert.Equal(0.4f, play.Get<UIScrollBar>("ScrollBar").value, 3);
+		play.Run("show ScrollBar");
+		Assert.Contains("ScrollBar: scroll 0.4", play.Output);
 		play.Run("click Back", "wait 2.2", "click Credits", "wait 1.1");
 		Assert.Equal(0f, play.Get<UIScrollBar>("ScrollBar").value);
 	}
@@ -117,7 +119,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void GameOnesPlayOpensTheContinueShieldWhenASaveExistsAndConfirmMovesOn()
+	public void GameOnesPlayOpensTheContinueShieldWhenASaveExistsConfirmMovesOnAndItsOwnBackReturns()
 	{
 		using Play play = Menu(1);
 		PlayerPrefsX.SetBoolArray("DL2_Pickups_PickedUp", new[] { false });
@@ -127,8 +129,10 @@ public class MenuTests
 		play.Run("click Continue", "wait 0.6");
 		Assert.True(Define.Continuing);
 		Assert.Equal(new Vector3(-1920, 0, 0), play.Object("Panels").transform.localPosition);
-		play.Run("click Back", "wait 0.6");
+		play.Run("click PlayBack", "wait 0.6");
 		Assert.Equal(Vector3.zero, play.Object("Panels").transform.localPosition);
+		play.Run("click Extras", "wait 2.2", "click Back", "wait 2.2");
+		Assert.True(play.Object("MainMenu").activeSelf);
 	}
 
 	[Theory]

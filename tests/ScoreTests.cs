@@ -49,10 +49,11 @@ public class ScoreTests
 	}
 
 	[Fact]
-	public void J8_TheTypedNameGoesIntoTheGamesTableWhichTheMenuThenShows()
+	public void J8_TheTypedNameGoesIntoTheGamesTableWhichTheMenuThenShowsOnce()
 	{
 		using var play = new Play(2, Scenes.GameOver(2), s =>
 		{
+			Define.Startup = false;
 			HighScoreManager.HighScores = new[] { 900, 500, 100 }.Concat(new int[12]).ToArray();
 			HighScoreManager.HighScoreNames = new[] { "A", "B", "C" }.Concat(Enumerable.Repeat("...", 12)).ToArray();
 			GameManager.currentScore = 500;
@@ -72,6 +73,9 @@ public class ScoreTests
 		Assert.Equal(new int[15], HighScoreManager.HighScores);
 		Assert.All(PlayerPrefsX.GetStringArray("SPACE_ACE_HighScoreNames"), name => Assert.Equal("...", name));
 		Assert.False(PlayerPrefs.HasKey("SA_CurrentScene"));
+		play.Run("click Back", "wait 2.2", "click Extras", "wait 2.2", "click Gallery", "wait 1.5", "click Back", "wait 4");
+		Assert.False(play.Object("HighScoreUI").activeSelf);
+		Assert.Equal(1f, play.Get<UIPanel>("Extras").alpha);
 	}
 
 	[Fact]

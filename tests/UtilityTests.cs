@@ -13,7 +13,7 @@ public class UtilityTests
 	public void J17_WithoutTheMainFileTheScreenFadesInAndDownloadFetchesItLoadsItAndFadesToTheSplash()
 	{
 		using var workspace = new Workspace();
-		using var device = Device.Folder(Define.androidObbPath);
+		using var device = Device.Folder(Define.androidSDCardPath);
 		string store = Path.Combine(workspace.Root, "store");
 		Directory.CreateDirectory(store);
 		File.WriteAllText(Path.Combine(store, Define.android_obb + ".obb"), "expansion");
@@ -38,15 +38,15 @@ public class UtilityTests
 	{
 		using var device = Device.Folder(Define.androidObbPath);
 		File.WriteAllText(MainObb, "expansion");
-		using var play = new Play(0, "Scene_1_Download");
+		using var play = new Play(1, "Scene_1_Download");
 		play.Run("wait 0.1");
-		Assert.Contains("[scene] Scene_1_Download\n> wait 0.1\n[scene] EmptyScene\n[scene] Scene_2_0_DragonsLair_MainMenu", play.Output);
+		Assert.Contains("[scene] Scene_1_Download\n> wait 0.1\n[scene] EmptyScene\n[scene] Scene_3_0_DragonsLair2_MainMenu", play.Output);
 	}
 
 	[Fact]
 	public void WithoutStorageTheLabelSaysSo()
 	{
-		Assert.False(Directory.Exists(Define.androidObbPath));
+		Assert.False(Directory.Exists(Define.androidSDCardPath));
 		using var play = new Play(0, "Scene_1_Download");
 		play.Run("wait 0.1");
 		Assert.Equal("External storage is not available!", play.Get<UILabel>("ProgressLabel").text);
