@@ -1,7 +1,7 @@
 /*
- * Stand-in for the expansion-file downloader: it answers the expansion folder while external storage
- * is there and the expansion files found in it, and "fetches" the main file by copying it from a folder that stands in for
- * the store (a host setting; without it nothing is fetched).
+ * Stand-in for the expansion-file downloader: while external storage is there it answers the
+ * expansion folder and the expansion files found in it, and "fetches" the main file by copying it
+ * from a folder that stands in for the store (a host setting; without it nothing is fetched).
  */
 using System.IO;
 
