@@ -32,7 +32,7 @@ public class GenericShowHideObject : MonoBehaviour {
 	{
 		if(extrasMenu != null && lastBuildIndex != -1)
 		{
-			string lastScene = UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(lastBuildIndex).name;
+			string lastScene = System.IO.Path.GetFileNameWithoutExtension(UnityEngine.SceneManagement.SceneUtility.GetScenePathByBuildIndex(lastBuildIndex));
 
 			if(Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
 			{

@@ -253,17 +253,21 @@ namespace UnityEngine.SceneManagement
 {
 	public struct Scene
 	{
-		public string name { get; }
 		public int buildIndex { get; }
-		internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+		internal Scene(int buildIndex) { this.buildIndex = buildIndex; }
 	}
 
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() { return new Scene(Engine.levelName, Engine.levelIndex); }
-		public static Scene GetSceneByBuildIndex(int buildIndex)
+		public static Scene GetActiveScene() { return new Scene(Engine.levelIndex); }
+	}
+
+	public static class SceneUtility
+	{
+		/// <summary>The path of the build list's scene at that index, whether it is loaded or not; empty past the list.</summary>
+		public static string GetScenePathByBuildIndex(int buildIndex)
 		{
-			return buildIndex >= 0 && buildIndex < Engine.BuildList.Count ? new Scene(Engine.BuildList[buildIndex], buildIndex) : new Scene(null, -1);
+			return buildIndex >= 0 && buildIndex < Engine.BuildList.Count ? "Assets/Scenes/" + Engine.BuildList[buildIndex] + ".unity" : string.Empty;
 		}
 	}
 }
