@@ -92,8 +92,8 @@ public class Define : MonoBehaviour {
 	/// </summary>
 	public static string redirectScene = "Scene_0_Splash";
 	public static int lastSceneIndex = -1;
-	public static float SFX_VolumeLevel = 1;
-	public static float BG_VolumeLevel = 1;
+	public static float SFX_VolumeLevel = 0;
+	public static float BG_VolumeLevel = 0;
 
 	/// <summary>
 	/// Range used by GetCurrentSFXVol and GetCurrentBGVol to turn a level into a fraction.
@@ -180,7 +180,7 @@ public class Define : MonoBehaviour {
 	{
 		get
 		{
-			return "/sdcard/Android/obb/com.belbevex.dragonslair2/files";
+			return "/sdcard/Android/data/com.belbevex.dragonslair2/files";
 		}
 	}
 

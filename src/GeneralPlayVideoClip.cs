@@ -114,8 +114,8 @@ public class GeneralPlayVideoClip : MonoBehaviour
 
 		if (!Define.DoingFromStreamedAssetsFolder)
 		{
-			MP4_Path = "file://" + Define.androidDataPath + "/" + MP4_Path;
 			GUI_Debugger.PrintScreenNoExtraData("==== Found File: " + System.IO.File.Exists(Define.androidDataPath + "/" + MP4_Path) + " ====");
+			MP4_Path = "file://" + Define.androidDataPath + "/" + MP4_Path;
 		}
 		else
 		{
@@ -184,7 +184,7 @@ public class GeneralPlayVideoClip : MonoBehaviour
 	{
 		GUI_Debugger.PrintScreenNoExtraData("Loading Stream");
 		LoadVideoFromFile(playWhenDone);
-		return false;
+		return streamReady;
 	}
 	
 	public void LoadVideoFromFile(bool playWhenDone = false)

@@ -96,6 +96,7 @@ public class UtilityTests
 			using (var writer = new StreamWriter(archive.CreateEntry("DragonsLair/S99.mp4").Open())) writer.Write("clip");
 		using var server = new LocalServer(zip.ToArray());
 		using var data = Device.Folder(Define.androidDataPath);
+		using var obb = Device.Folder(Define.androidObbPath);
 		using var play = new Play(0, Scenes.GamePlay(0), s => s.BaseUrl = server.Url);
 		play.Run("call VideoImporter ImportAllDLVideos", "wait 0.1");
 		Assert.Equal("clip", File.ReadAllText(Define.androidDataPath + "/DragonsLair/S99.mp4"));
