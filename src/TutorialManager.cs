@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Runs a timed tutorial over a video. It loads subtitle keyframes from an XML resource, counts
@@ -106,8 +107,8 @@ public class TutorialManager : MonoBehaviour {
 				SubTitle subT = new SubTitle();
 
 				subT.key = node.SelectSingleNode("key").InnerText;
-				float.TryParse(node.SelectSingleNode("startTime").InnerText,out subT.startTime); 
-				float.TryParse(node.SelectSingleNode("endTime").InnerText,out subT.endTime);
+				float.TryParse(node.SelectSingleNode("startTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out subT.startTime); 
+				float.TryParse(node.SelectSingleNode("endTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out subT.endTime);
 				subT.action = (Define.ActionKeyType)System.Enum.Parse(typeof(Define.ActionKeyType),node.SelectSingleNode("action").InnerText);
 				subT.DeathClip = node.SelectSingleNode("DeathClip").InnerText;
 				
@@ -423,8 +424,8 @@ public class TutorialManager : MonoBehaviour {
 		// 0.
 		CreateClip(current_subtitles[subtitle_Index].DeathClip, true);
 		failedAction = false;
-		doingDeathClip = true;
 		ResetClip();
+		doingDeathClip = true;
 		subtitle_Index =  current_subtitles.Count-1;
 	}
 	

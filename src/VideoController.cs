@@ -409,7 +409,7 @@ public class VideoController : MonoBehaviour
                 }
             }
             // if the action triggered is on the correct key, is marked as optional or you are doing autoplay
-            else if (clipData.actions[currentActionIndex].correctKeys.Contains(_action) || anyKeyCorrect || optionalClip || GameManager.DoingAutoPlay)
+            else if (clipData.actions[currentActionIndex].correctKeys.Contains(_action) || (anyKeyCorrect && _action != Define.ActionKeyType.NONE) || optionalClip || GameManager.DoingAutoPlay)
             {
                 if (_action != Define.ActionKeyType.NONE)
                 {
@@ -438,7 +438,6 @@ public class VideoController : MonoBehaviour
                 else
                 {
                     UpdateScore(optionalClip, _action);
-                    SetupNextActionFrame();
 
                     // update game over clip if the inputed key correct is set with a scene to goto otherwise ignore
                     if (clipData.actions[currentActionIndex].GameOverClip != "NO_CLIP")
@@ -448,6 +447,8 @@ public class VideoController : MonoBehaviour
 
                     // checkpt
                     GameManager.CheckPtScene = clipData.actions[currentActionIndex].checkpt;
+
+                    SetupNextActionFrame();
                 }
 
             }
@@ -503,15 +504,16 @@ public class VideoController : MonoBehaviour
             }
             else if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE && clipData.actions[currentActionIndex].deathClip == "NO_CLIP")
             {
-                // updates score so players don't get punished for something the dev missed :}
-                UpdateScore(optionalClip,_action);
-
-                // Check if this was the last move
+                // Check if this was the last move (TriggerNextClip adds its score)
                 if (currentActionIndex + 1 >= clipData.actions.Count)
                     GoToNextClip();
                 // otherwise continue to the next move instead of killing the player
                 else
+                {
+                    // updates score so players don't get punished for something the dev missed :}
+                    UpdateScore(optionalClip,_action);
                     SetupNextActionFrame();
+                }
             }
             else
             {
@@ -886,7 +888,7 @@ public class VideoController : MonoBehaviour
             else if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
             {
                 GameManager.CurrentSceneName = GameManager.GetNextArcadeScene();
-                VideoImporter.CreateNextScene(clipData.actions[currentActionIndex].GoToSceneOnComplete != "GAME_COMPLETE" ? GameManager.CurrentSceneName : "GAME_COMPLETE", false, false);
+                VideoImporter.CreateNextScene(clipData.actions.Count <= currentActionIndex || clipData.actions[currentActionIndex].GoToSceneOnComplete != "GAME_COMPLETE" ? GameManager.CurrentSceneName : "GAME_COMPLETE", false, false);
                 GameManager.SaveGame();
             }
             else if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_2)
@@ -1127,7 +1129,7 @@ public class VideoController : MonoBehaviour
                 // the key pressed is considered to kill you
                 else
                 {
-                    if (clipData.actions[currentActionIndex].deathKeys.Contains(_action))
+                    if (clipData.actions[currentActionIndex].deathKeys.Contains(_action) && clipData.actions[currentActionIndex].deathKeyVideos[(int)_action] != "NO_CLIP")
                     {
                         GameObject.Find("UI Root").GetComponent<VideoQuestXMLMaker>().PlayDeathVideo(clipData.actions[currentActionIndex].deathKeyVideos[(int)_action]);
 
@@ -1135,7 +1137,7 @@ public class VideoController : MonoBehaviour
                     }
                     else
                     {
-                        GameObject.Find("UI Root").GetComponent<VideoQuestXMLMaker>().PlayDeathVideo(clipData.actions[currentActionIndex].deathClip);
+                        GameObject.Find("UI Root").GetComponent<VideoQuestXMLMaker>().PlayDeathVideo(clipData.actions[currentActionIndex].deathClip != "NO_CLIP" ? clipData.actions[currentActionIndex].deathClip : clipData.mainDeath);
 
                         StartCoroutine(WaitingToBeDestroyed());
                     }

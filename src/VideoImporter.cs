@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class VideoImporter : MonoBehaviour
 {
@@ -116,12 +117,14 @@ public class VideoImporter : MonoBehaviour
 				output_string += "\n      " + correctKeys[i].ToString();
 
 			output_string += "\n   Pickup Keys: ";
-			for (int i = 0; i < pickupKeys.Count; i++)
-				output_string += "\n      " + pickupKeys[i].ToString();
+			if (this.pickupKeys != null)
+				for (int i = 0; i < pickupKeys.Count; i++)
+					output_string += "\n      " + pickupKeys[i].ToString();
 
 			output_string += "\n   AltScene Keys: ";
-			for (int i = 0; i < altSceneKeys.Count; i++)
-				output_string += "\n      " + altSceneKeys[i].ToString();
+			if (this.altSceneKeys != null)
+				for (int i = 0; i < altSceneKeys.Count; i++)
+					output_string += "\n      " + altSceneKeys[i].ToString();
 
 			output_string += "\n   Death Keys: ";
 			for (int i = 0; i < deathKeys.Count; i++)
@@ -312,14 +315,14 @@ public class VideoImporter : MonoBehaviour
 			temp_scene_data.mainGameOverVideo = scene.SelectSingleNode ("mainGameOverVideo").InnerText;
 			temp_scene_data.RespawnVideoClip = scene.SelectSingleNode ("RespawnVideoClip").InnerText;
 			temp_scene_data.flipped = scene.SelectSingleNode("Flipped") != null ? bool.Parse(scene.SelectSingleNode ("Flipped").InnerText) : false;
-			float.TryParse (scene.SelectSingleNode ("clipDuration").InnerText, out temp_scene_data.clipDuration);
+			float.TryParse (scene.SelectSingleNode ("clipDuration").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_scene_data.clipDuration);
 			temp_scene_data.actions = new List<ActionData> ();
 
 			foreach (XmlNode action in scene.SelectNodes("action") )
 			{
 				ActionData temp_action = new ActionData();
-				float.TryParse (action.SelectSingleNode ("startTime").InnerText, out temp_action.startFrame);
-				float.TryParse (action.SelectSingleNode ("endTime").InnerText, out temp_action.endFrame);
+				float.TryParse (action.SelectSingleNode ("startTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_action.startFrame);
+				float.TryParse (action.SelectSingleNode ("endTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_action.endFrame);
 				temp_action.flags = action.SelectSingleNode ("flags").InnerText;
 				int.TryParse (action.SelectSingleNode ("score").InnerText, out temp_action.score);
 				temp_action.actionIndex = i;
@@ -400,7 +403,7 @@ public class VideoImporter : MonoBehaviour
 				i++;
 			}
 
-			temp_scene_data.actions.Sort((x,y) => x.startFrame < y.startFrame ? -1 : 1);
+			temp_scene_data.actions.Sort((x,y) => x.startFrame != y.startFrame ? x.startFrame.CompareTo(y.startFrame) : x.actionIndex.CompareTo(y.actionIndex));
 			t_data.Add(temp_scene_data);
 		}
 
@@ -421,8 +424,8 @@ public class VideoImporter : MonoBehaviour
 		foreach (XmlNode action in scene.SelectNodes("action") )
 		{
 			ActionData temp_action = new ActionData();
-			float.TryParse (action.SelectSingleNode ("startTime").InnerText, out temp_action.startFrame);
-			float.TryParse (action.SelectSingleNode ("endTime").InnerText, out temp_action.endFrame);
+			float.TryParse (action.SelectSingleNode ("startTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_action.startFrame);
+			float.TryParse (action.SelectSingleNode ("endTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_action.endFrame);
 			temp_action.flags = action.SelectSingleNode ("flags").InnerText;
 			int.TryParse (action.SelectSingleNode ("score").InnerText, out temp_action.score);
 			temp_action.actionIndex = i;
@@ -666,7 +669,7 @@ public class VideoImporter : MonoBehaviour
 		{
 			if (s_data [i].name == sceneName) 
 			{
-				if (!GameManager.Doing_AltScene && Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR) 
+				if (!GameManager.Doing_AltScene && Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR && s_data [i].actions.Count > 0) 
 				{
 					string checkpt = s_data [i].actions [0].checkpt;
 					GameManager.CheckPtScene = checkpt;
@@ -893,14 +896,14 @@ public class VideoImporter : MonoBehaviour
 			temp_scene_data.mainGameOverVideo = scene.SelectSingleNode ("mainGameOverVideo").InnerText;
 			temp_scene_data.RespawnVideoClip = scene.SelectSingleNode ("RespawnVideoClip").InnerText;
 			temp_scene_data.flipped = scene.SelectSingleNode("Flipped") != null ? bool.Parse(scene.SelectSingleNode ("Flipped").InnerText) : false;
-			float.TryParse (scene.SelectSingleNode ("clipDuration").InnerText, out temp_scene_data.clipDuration);
+			float.TryParse (scene.SelectSingleNode ("clipDuration").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_scene_data.clipDuration);
 			temp_scene_data.actions = new List<ActionData> ();
 
 			foreach (XmlNode action in scene.SelectNodes("action") )
 			{
 				ActionData temp_action = new ActionData();
-				float.TryParse (action.SelectSingleNode ("startTime").InnerText, out temp_action.startFrame);
-				float.TryParse (action.SelectSingleNode ("endTime").InnerText, out temp_action.endFrame);
+				float.TryParse (action.SelectSingleNode ("startTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_action.startFrame);
+				float.TryParse (action.SelectSingleNode ("endTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out temp_action.endFrame);
 				temp_action.flags = action.SelectSingleNode ("flags").InnerText;
 				int.TryParse (action.SelectSingleNode ("score").InnerText, out temp_action.score);
 				temp_action.actionIndex = i;

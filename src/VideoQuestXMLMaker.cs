@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using System.Globalization;
 
 public class VideoQuestXMLMaker : MonoBehaviour
 {
@@ -885,7 +886,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
              tempClipData.RespawnVideoClip = dataNode.SelectSingleNode("RespawnVideoClip").InnerText;
              tempClipData.flipped = dataNode.SelectSingleNode("Flipped") != null ? bool.Parse(dataNode.SelectSingleNode("Flipped").InnerText) : false;
 
-             float.TryParse(dataNode.SelectSingleNode("clipDuration").InnerText, out tempClipData.clipDuration);
+             float.TryParse(dataNode.SelectSingleNode("clipDuration").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out tempClipData.clipDuration);
 
              //-----------------------------------------------------------------
              tempClipData.actions = new List<VideoImporter.ActionData>();
@@ -895,8 +896,8 @@ public class VideoQuestXMLMaker : MonoBehaviour
              {
                  VideoImporter.ActionData tempAction = new VideoImporter.ActionData();
 
-                 float.TryParse(actionNode.SelectSingleNode("startTime").InnerText, out tempAction.startFrame);
-                 float.TryParse(actionNode.SelectSingleNode("endTime").InnerText, out tempAction.endFrame);
+                 float.TryParse(actionNode.SelectSingleNode("startTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out tempAction.startFrame);
+                 float.TryParse(actionNode.SelectSingleNode("endTime").InnerText, NumberStyles.Float, CultureInfo.InvariantCulture, out tempAction.endFrame);
                  tempAction.flags = actionNode.SelectSingleNode("flags").InnerText;
                  int.TryParse(actionNode.SelectSingleNode("score").InnerText, out tempAction.score);
                  tempAction.actionIndex = tempActionCount;
@@ -1172,7 +1173,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
              data += "		<mainDeath>" + clipData.mainDeath + "</mainDeath>\n";
              data += "		<mainGameOverVideo>" + clipData.mainGameOverVideo + "</mainGameOverVideo>\n";
              data += "		<RespawnVideoClip>" + clipData.RespawnVideoClip + "</RespawnVideoClip>\n";
-             data += "		<clipDuration>" + clipData.clipDuration.ToString() + "</clipDuration>\n";
+             data += "		<clipDuration>" + clipData.clipDuration.ToString(CultureInfo.InvariantCulture) + "</clipDuration>\n";
 
              if (CurrentSaveMode == Define.CurrentGameType.DRAGONS_LAIR_2)
                  data += "		<Flipped>" + clipData.flipped.ToString() + "</Flipped>\n";
@@ -1182,8 +1183,8 @@ public class VideoQuestXMLMaker : MonoBehaviour
                  data += "\n";
                  data += "		<action>\n";
                  data += "			<flags>" + clipData.actions[tempActions].flags + "</flags>\n";
-                 data += "			<startTime>" + clipData.actions[tempActions].startFrame.ToString() + "</startTime>\n";
-                 data += "			<endTime>" + clipData.actions[tempActions].endFrame.ToString() + "</endTime>\n";
+                 data += "			<startTime>" + clipData.actions[tempActions].startFrame.ToString(CultureInfo.InvariantCulture) + "</startTime>\n";
+                 data += "			<endTime>" + clipData.actions[tempActions].endFrame.ToString(CultureInfo.InvariantCulture) + "</endTime>\n";
                  data += "			<score>" + clipData.actions[tempActions].score.ToString() + "</score>\n";
 
                  data += "			<GoToSceneOnComplete>" + clipData.actions[tempActions].GoToSceneOnComplete + "</GoToSceneOnComplete>\n";

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -81,6 +82,21 @@ public class EditorTests : IDisposable
 		Assert.Equal(before, string.Join("\n", Maker.SceneList.Select(Describe)));
 		Load(Scenes.Splash);
 		Assert.Equal(before, string.Join("\n", VideoImporter.GetSceneDataFromPath(path, false).Select(Describe)));
+	}
+
+	[Fact]
+	public void UnderACommaCultureTheListsTimesLoadAndSaveWithADecimalPoint()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Load("Build_TimingListScene");
+			Assert.Equal(3.2f, Maker.SceneList[0].actions[1].startFrame);
+			Call("PrintXMLAndOverWriteResourceFile");
+			Assert.Contains("<startTime>3.2</startTime>", File.ReadAllText(Path.Combine(root, "src", "Resources", "xml", "DragonsLair.xml")));
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

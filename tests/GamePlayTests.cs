@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +67,66 @@ public class GamePlayTests
 		play.Run("wait 0.5", "click Start", "wait 2.2");
 		if (home) play.Run("click Options", "wait 2.2", "click Mode", "click Back", "wait 2.2");
 		play.Run("click Play", "wait 2.2", "click NewGame", "wait 2.5");
+	}
+
+	/// <summary>Game 0's gameplay scene on a copy of the timing lists whose first scene (S01) is edited first.</summary>
+	static Play PlayEdited(Workspace workspace, Action<XElement> editFirstScene)
+	{
+		string path = Path.Combine(workspace.Src, "Resources", "xml", "DragonsLair.xml");
+		XDocument xml = XDocument.Load(path);
+		editFirstScene(xml.Root.Element("scene"));
+		xml.Save(path);
+		return new Play(0, global::Scenes.GamePlay(0), s => s.SrcDir = workspace.Src);
+	}
+
+	[Fact]
+	public void ASceneWithoutActionsPlaysToItsEndAndTheNextSceneFollows()
+	{
+		using var workspace = new Workspace();
+		using Play play = PlayEdited(workspace, scene => scene.Elements("action").Remove());
+		List<string> names = play.Scenes(5);
+		Assert.Equal(2, names.Count);
+		Assert.Equal("S01 - Opening", names[0]);
+	}
+
+	[Fact]
+	public void AnAnyKeyWindowThatRunsOutKills()
+	{
+		using var workspace = new Workspace();
+		using Play play = PlayEdited(workspace, scene => scene.Element("action").Element("correctkeys").Element("key").Value = "ANY");
+		play.Run("wait 3.2");
+		Assert.Contains("[clip] DragonsLair/S01D1.mp4", play.Output);
+		Assert.Equal(1, GameManager.currentLives);
+		Assert.Equal(0, GameManager.currentScore);
+	}
+
+	[Fact]
+	public void APassedActionSetsItsOwnGameOverClip()
+	{
+		using var workspace = new Workspace();
+		using Play play = PlayEdited(workspace, scene => scene.Element("action").Element("GameOverClip").Value = "DragonsLair/S01GameOver.mp4");
+		play.Run("wait 1.5", "key UpArrow");
+		Assert.Equal(1, GameManager.ActiveVideoController.currentActionIndex);
+		Assert.Equal("DragonsLair/S01GameOver.mp4", GameManager.GameOverVideoClip);
+	}
+
+	[Fact]
+	public void TheTutorialAndTheTimingListReadTheirTimesAlikeUnderACommaCulture()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (var tutorial = new Play(0, "Scene_2_3_DragonsLair_Tutorial"))
+			{
+				tutorial.Run("wait 1.2");
+				Assert.Equal("TUTORIAL_PRESS_UP", tutorial.Get<UILabel>("Subtitle").text);
+			}
+			using var play = new Play(0, global::Scenes.GamePlay(0));
+			play.Run("wait 1.5", "key UpArrow");
+			Assert.Equal(100, GameManager.currentScore);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
