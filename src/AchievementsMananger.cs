@@ -116,7 +116,7 @@ public class AchievementsMananger : MonoBehaviour
             {
                 if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
                 {
-                    AchievementsMananger.CompletedAchievement(3);
+                    CompletedAchievement((int)DragonsLairAchievement.ACH04_DATEWITHDAPHNE);
                 }
             }
         }

@@ -219,11 +219,11 @@ public class DL2WatchGameManager : MonoBehaviour
             {
                 if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR_2)
                 {
-                    AchievementsMananger.CompletedAchievement(0);
+                    AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLair2Achievement.ACH01_WARPEDVIEW);
                 }
                 else if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE)
                 {
-                    AchievementsMananger.CompletedAchievement(2);
+                    AchievementsMananger.CompletedAchievement((int)AchievementsMananger.SpaceAceAchievement.ACH03_GETTHEPOPCORN);
                 }
             }
 

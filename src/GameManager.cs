@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour {
 				PickupText.SetActive(true);
 				if(Define.missedTreasuresCount > 1) {
 					PickupText.GetComponent<I2.Loc.Localize>().SetTerm("DL2_MISSED_ITEMS_AGAIN");
-					AchievementsMananger.CompletedAchievement(2);
+					AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLair2Achievement.ACH03_DOUBLENEGATIVE);
 				}
 			}
 		}
@@ -584,11 +584,11 @@ public class GameManager : MonoBehaviour {
 	public static void PickUpItem(Define.PickupType type) {
 		GameManager.InGamePickups.Where(x => x.Type == type).FirstOrDefault().PickedUp = true;
 		if(Define.butterflyIntact && type == Define.PickupType.BUTTERFLY){
-			AchievementsMananger.CompletedAchievement(5);
+			AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLair2Achievement.ACH06_BUTTERFLIED);
 		}
 		// scene == "1" is the last scene in a flip room. 
 		if(!GameManager.InGamePickups.Where(x => x.SceneToReplay == "1" && !x.PickedUp).Any()) {
-			AchievementsMananger.CompletedAchievement(1);
+			AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLair2Achievement.ACH02_NOVICEHUNTER);
 		}
 	}
 

@@ -334,13 +334,13 @@ public class GeneralPlayVideoClip : MonoBehaviour
 					//Achievement for losing all lives playing the Arcade
 					if(Define.bumblingIntact)
 					{
-						AchievementsMananger.CompletedAchievement(1);
+						AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLairAchievement.ACH02_BUMBLINGKNIGHT);
 					}
 
 					//Achievement for viewing the Lair on Arcade's XML
 					if (name == "CurrentVideoClip_DragonsLair/S22D2.mp4")
 					{
-						AchievementsMananger.CompletedAchievement(11);
+						AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLairAchievement.ACH12_EATME);
 					}
 				}
 				StartCoroutine(WaitingToBeDestroyed());

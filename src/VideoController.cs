@@ -262,7 +262,7 @@ public class VideoController : MonoBehaviour
     public void JustEnergized()
     {
         // granted "All Energized" achievement for completing the current scene
-        AchievementsMananger.CompletedAchievement(0);
+        AchievementsMananger.CompletedAchievement((int)AchievementsMananger.SpaceAceAchievement.ACH01_REGAINYOURMANHOOD);
 
         if (gameObject.name != "24")
         {
@@ -370,7 +370,7 @@ public class VideoController : MonoBehaviour
                     if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR)
                         Define.bumblingIntact = false;
                     if (gameObject.name == "S08 - Giddy Goons" && currentActionIndex == 2)
-                        AchievementsMananger.CompletedAchievement(9);
+                        AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLairAchievement.ACH10_GIDDYGONE);
 
                     GameManager.OriginalSceneForAlt = clip.name;
                     GameManager.Doing_AltScene = true;
@@ -395,7 +395,7 @@ public class VideoController : MonoBehaviour
                     if (gameObject.name == "S20 - Falling Platform 9 levels" || gameObject.name == "S38 - Falling Platform 9 Levels Reverse")
                     {
                         if (currentActionIndex == 17)
-                            AchievementsMananger.CompletedAchievement(8);
+                            AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLairAchievement.ACH09_GOINGDOWN);
                     }
 
                     GameManager.DoingSkipScene = true;
@@ -469,7 +469,7 @@ public class VideoController : MonoBehaviour
                 GameManager.TriggerBadMoveBeep();
 
                 if (gameObject.name == "S13 - Closing Walls" && currentActionIndex == 1)
-                    AchievementsMananger.CompletedAchievement(10);
+                    AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLairAchievement.ACH11_CHOKEDOUT);
 
                 AddSceneToRedoList();
                 string deathClip;

@@ -619,11 +619,11 @@ public class VideoImporter : MonoBehaviour
 
 			// Flawless, infantilized and go-go-ace: their flags survived the whole game
 			if (Define.CurrentGame == Define.CurrentGameType.DRAGONS_LAIR && Define.flawlessIntact)
-				AchievementsMananger.CompletedAchievement(5);
+				AchievementsMananger.CompletedAchievement((int)AchievementsMananger.DragonsLairAchievement.ACH06_FLAWLESS);
 			if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE && Define.infantalizedIntact)
-				AchievementsMananger.CompletedAchievement(5);
+				AchievementsMananger.CompletedAchievement((int)AchievementsMananger.SpaceAceAchievement.ACH06_INFANTILIZED);
 			if (Define.CurrentGame == Define.CurrentGameType.SPACE_ACE && Define.goGoAceIntact)
-				AchievementsMananger.CompletedAchievement(6);
+				AchievementsMananger.CompletedAchievement((int)AchievementsMananger.SpaceAceAchievement.ACH07_GOGOACE);
 				
 
 			if (Define.CurrentGame != Define.CurrentGameType.DRAGONS_LAIR_2 && HighScoreManager.DidPlayerSetNewHighScore (GameManager.currentScore)) 
@@ -775,7 +775,7 @@ public class VideoImporter : MonoBehaviour
 				temp = SetupEmptyClip(clipName.Replace("SpaceAce", "SpaceAce/Deaths"));
 
 				if (clipName.Contains("S24D12") || clipName.Contains("S24D7"))
-					AchievementsMananger.CompletedAchievement(11);
+					AchievementsMananger.CompletedAchievement((int)AchievementsMananger.SpaceAceAchievement.ACH12_SPACEBABY);
 			}
 			else
 			{
