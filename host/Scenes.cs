@@ -180,7 +180,6 @@ public static partial class Scenes
 	{
 		GameObject root = Go("UI_Root");
 		GameObject cam = Go("UI_Camera", root);
-		UICamera.currentCamera = cam.AddComponent<Camera>();
 
 		VideoImporter importer = Go("VideoImporter", root).AddComponent<VideoImporter>();
 		importer.FileToBeLoaded = TimingList[game];

@@ -10,16 +10,16 @@ public class GenericShiftBackground : MonoBehaviour {
 	//Shift Background to initial point
 	public void ShiftBackgroundInitial()
 	{
-		TweenPosition tween =  TweenPosition.Begin (gameObject, ShiftDuration, initialPosition);
+		TweenPosition.Begin (gameObject, ShiftDuration, initialPosition);
 	}
 	//Shift Background to middle point
 	public void ShiftBackgroundMiddle()
 	{
-		TweenPosition tween =  TweenPosition.Begin (gameObject, ShiftDuration, middlePosition);
+		TweenPosition.Begin (gameObject, ShiftDuration, middlePosition);
 	}
 	//Shift Background to end position
 	public void ShiftBackgroundEnd()
 	{
-		TweenPosition tween =  TweenPosition.Begin (gameObject, ShiftDuration, endPosition);
+		TweenPosition.Begin (gameObject, ShiftDuration, endPosition);
 	}
 }

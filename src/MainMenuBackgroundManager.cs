@@ -164,7 +164,7 @@ public class MainMenuBackgroundManager : MonoBehaviour {
 
             Vector3 tpos = Vector3.Lerp(tLeftStart, tLeftFinish, ThronsCurve.Evaluate(animation_t));
             Vector3 tpos2 = Vector3.Lerp(tRightStart, tRightFinish, ThronsCurve.Evaluate(animation_t));
-            Vector3 tposBG = Vector3.Lerp(tposBG = new Vector3(-30f, 0, 0), new Vector3(30f, 0, 0), ThronsCurve.Evaluate(animation_t));
+            Vector3 tposBG = Vector3.Lerp(new Vector3(-30f, 0, 0), new Vector3(30f, 0, 0), ThronsCurve.Evaluate(animation_t));
 
             if (LeftThorns.transform.localPosition != tpos)
             {

@@ -45,7 +45,6 @@ public class NGUIJoyStick : MonoBehaviour {
           mPressed = true;
           mStarted = false;
           CancelMovement();
-          Transform trans = UICamera.currentCamera.transform;
         }
       }
       else if (mPressed && mTouchID == UICamera.currentTouchID)

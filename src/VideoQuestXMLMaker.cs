@@ -294,7 +294,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
 
              tempAction.PickupClip = actionView.PickupClip.text;
              tempAction.ignoreOnReverse = actionView.ignoreOnReverse;
-             tempAction.pickupType = (Define.PickupType)Enum.Parse(typeof(Define.PickupType), actionView.pickupType.value.ToString());
+             tempAction.pickupType = (Define.PickupType)Enum.Parse(typeof(Define.PickupType), actionView.pickupType.value);
 
              tempAction.difficulty = actionView.difficulty.value == "ALL" ? Define.ActionDifficulty.ALL : actionView.difficulty.value == "EASY" ? Define.ActionDifficulty.EASY : Define.ActionDifficulty.HARD;
              tempAction.displayMoves = new List<Define.ActionKeyType>();

@@ -206,7 +206,6 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID = -1;
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
 	public static ControlScheme currentScheme = ControlScheme.Mouse;
-	public static Camera currentCamera;
 }
 
 public abstract class UITweener : MonoBehaviour
