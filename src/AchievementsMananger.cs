@@ -136,22 +136,22 @@ public class AchievementsMananger : MonoBehaviour
         }
 
         Vector3 currentPos = new Vector3(0, 150, 0);
-        string[] currentAchivementList = CurrentAchievementList();
+        string[] currentAchievementList = CurrentAchievementList();
 
-        for (int i = 0; i < currentAchivementList.Length; i++)
+        for (int i = 0; i < currentAchievementList.Length; i++)
         {
-            GameObject _achievementItemPrefab = Instantiate((Resources.Load(AchievementItemPrefab) as GameObject));
-            _achievementItemPrefab.transform.parent = GridPanel;
-            _achievementItemPrefab.transform.localScale = Vector3.one;
-            _achievementItemPrefab.transform.localPosition = currentPos;
-            _achievementItemPrefab.GetComponent<AchievementItem>().SetAchivementVals(currentAchivementList[i] + "_" + HasCompletedAchievement(i), Localization.Get(currentAchivementList[i] + "_Title"), Localization.Get(currentAchivementList[i] + "_Description"));
+            GameObject achievementItem = Instantiate(Resources.Load(AchievementItemPrefab) as GameObject);
+            achievementItem.transform.parent = GridPanel;
+            achievementItem.transform.localScale = Vector3.one;
+            achievementItem.transform.localPosition = currentPos;
+            achievementItem.GetComponent<AchievementItem>().SetAchivementVals(currentAchievementList[i] + "_" + HasCompletedAchievement(i), Localization.Get(currentAchievementList[i] + "_Title"), Localization.Get(currentAchievementList[i] + "_Description"));
             currentPos.y -= 125;
-            _achievementItemPrefab.GetComponentInChildren<UIKeyNavigation>(true).onLeft = backBtn;
+            achievementItem.GetComponentInChildren<UIKeyNavigation>(true).onLeft = backBtn;
             if (i == 0)
             {
-                UICamera.hoveredObject = _achievementItemPrefab.GetComponentInChildren<UIKeyNavigation>(true).gameObject;
-                _achievementItemPrefab.GetComponentInChildren<UIKeyNavigation>(true).startsSelected = true;
-                backBtn.GetComponent<UIKeyNavigation>().onRight = _achievementItemPrefab.GetComponentInChildren<UIKeyNavigation>(true).gameObject;
+                UICamera.hoveredObject = achievementItem.GetComponentInChildren<UIKeyNavigation>(true).gameObject;
+                achievementItem.GetComponentInChildren<UIKeyNavigation>(true).startsSelected = true;
+                backBtn.GetComponent<UIKeyNavigation>().onRight = achievementItem.GetComponentInChildren<UIKeyNavigation>(true).gameObject;
 
             }
             yield return 0;

@@ -46,7 +46,7 @@ public class MainMenuBackgroundManager : MonoBehaviour {
     /// </summary>
     public static bool showingLeftThorns;
     public static bool showingRightThorns;
-    public static bool showingtThorns;
+    public static bool showingWallOfThorns;
 
     public static MainMenuBackgroundManager instance;   //Singleton
 
@@ -63,10 +63,10 @@ public class MainMenuBackgroundManager : MonoBehaviour {
     /// Counts elapsed seconds until left_delay is reached. It is never reset here, so the delay
     /// applies only once per instance.
     /// </summary>
-    float left_t_deylay;
+    float left_t_delay;
     float left_t;
 
-    float right_t_deylay;
+    float right_t_delay;
     float right_t;
 
     float wall_t;
@@ -213,9 +213,9 @@ public class MainMenuBackgroundManager : MonoBehaviour {
     /// </summary>
     public void UpdateLeftThornsPos()
     {
-        if (left_t_deylay < left_delay)
+        if (left_t_delay < left_delay)
         {
-            left_t_deylay += Time.deltaTime;
+            left_t_delay += Time.deltaTime;
         }
         else
         {
@@ -257,9 +257,9 @@ public class MainMenuBackgroundManager : MonoBehaviour {
     /// </summary>
     public void UpdateRightThornsPos()
     {
-        if (right_t_deylay < right_delay)
+        if (right_t_delay < right_delay)
         {
-            right_t_deylay += Time.deltaTime;
+            right_t_delay += Time.deltaTime;
         }
         else
         {
@@ -285,21 +285,21 @@ public class MainMenuBackgroundManager : MonoBehaviour {
 
     public static void ShowWallOfThorns()
     {
-        showingtThorns = true;
+        showingWallOfThorns = true;
     }
 
     public static void HideWallOfThorns()
     {
-        showingtThorns = false;
+        showingWallOfThorns = false;
     }
 
     /// <summary>
-    /// Has no start delay. wall_t moves toward 1 while showingtThorns is set and toward 0
+    /// Has no start delay. wall_t moves toward 1 while showingWallOfThorns is set and toward 0
     /// otherwise, taking the wall from x = 2000 to x = 960.
     /// </summary>
     public void UpdateWallThornsPos()
     {
-        if (showingtThorns)
+        if (showingWallOfThorns)
         {
             wall_t += Time.deltaTime / Duration;
             wall_t = Mathf.Min(1, wall_t);

@@ -1455,10 +1455,10 @@ public class VideoQuestXMLMaker : MonoBehaviour
          bool first = true;
          bool firstData = true;
          int actionCount = 0;
-         int tempcounxter = 0;
+         int lineCount = 0;
          while (!reader.EndOfStream)
          {
-             tempcounxter++;
+             lineCount++;
              var line = reader.ReadLine();
              if (first)
              {
@@ -1570,7 +1570,7 @@ public class VideoQuestXMLMaker : MonoBehaviour
              }
              catch (Exception)
              {
-                 GUI_Debugger.PrintScreenNoExtraData("failed on " + tempcounxter.ToString());
+                 GUI_Debugger.PrintScreenNoExtraData("failed on " + lineCount.ToString());
              }
          }
 
